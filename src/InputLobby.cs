@@ -1,12 +1,26 @@
+using System;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
+/// <summary>
+/// Lobby side of one joined player: the Lobby scene's player prefab wires its PlayerInput events
+/// to the handlers below. The player joins the blue team, then picks a team, its team's character,
+/// and any player can start the match.
+/// </summary>
 public class InputLobby : MonoBehaviour
 {
     string[] charactere = new string[3];
     string[] team = new string[2];
     int indexT;
     int indexC;
+    int _playerIndex;
+
+    /// <summary>
+    /// Shared by every lobby player so the match starts once; cleared when the lobby players go
+    /// with their scene.
+    /// </summary>
+    static bool _isMatchStarting;
+
     void Start()
 
     {
@@ -15,6 +29,44 @@ public class InputLobby : MonoBehaviour
         charactere[2] = "robot";
         team[0] = "blue";
         team[1] = "red";
+
+        // Joins on the blue team with the first gamepad the PlayerInput holds, or none for the
+        // keyboard and mouse.
+        PlayerInput playerInput = GetComponent<PlayerInput>();
+        _playerIndex = playerInput.playerIndex;
+        Gamepad gamepad = null;
+        foreach (InputDevice device in playerInput.devices)
+        {
+            if (device is Gamepad)
+            {
+                gamepad = (Gamepad)device;
+                break;
+            }
+        }
+
+        MatchPlayerStruct player = new MatchPlayerStruct();
+        player.playerIndex = _playerIndex;
+        player.teamColor = TeamColor.Blue;
+        player.playerGamepad = gamepad;
+        indexT = 0;
+
+        // Player indexes count from 0 in each lobby: the first one to join drops the players of an
+        // earlier lobby, and an index already listed is replaced, not added twice.
+        if (_playerIndex == 0)
+        {
+            GameManager.instance.matchPlayers.Clear();
+        }
+        int i = FindPlayer();
+        if (i >= 0)
+        {
+            GameManager.instance.matchPlayers[i] = player;
+        }
+        else
+        {
+            GameManager.instance.matchPlayers.Add(player);
+        }
+
+        AudioManager.Instance.SoundJoin();
     }
 
 
@@ -33,17 +85,30 @@ public class InputLobby : MonoBehaviour
         float value = callback.ReadValue<float>();
         if (value >= 0.1)
         {            
+            indexT = Mathf.Min(indexT + 1, team.Length - 1);
         }
         else
         {
+            indexT = Mathf.Max(indexT - 1, 0);
         }
 
+        // Match players are structs: the list entry is replaced with the new team.
+        int i = FindPlayer();
+        if (i >= 0)
+        {
+            MatchPlayerStruct player = GameManager.instance.matchPlayers[i];
+            player.teamColor = (TeamColor)Enum.Parse(typeof(TeamColor), team[indexT], true);
+            GameManager.instance.matchPlayers[i] = player;
+        }
+
+        AudioManager.Instance.SoundChangeTeam();
     }
 
 
 
     /// <summary>
     /// Same threshold as team input, so small stick drift below 0.1 falls into the negative branch.
+    /// Steps through the characters, wrapping, and gives the one reached to the player's team.
     /// </summary>
     public void OnCharactere (InputAction.CallbackContext callback)
     {
@@ -51,10 +116,58 @@ public class InputLobby : MonoBehaviour
         float value = callback.ReadValue<float>();
         if (value >= 0.1)
         {
+            indexC = (indexC + 1) % charactere.Length;
         }
         else
         {
+            indexC = (indexC - 1 + charactere.Length) % charactere.Length;
         }
 
+        CharacterType characterType = (CharacterType)Enum.Parse(typeof(CharacterType), charactere[indexC], true);
+        if (indexT == 0)
+        {
+            GameManager.instance.blueCharacterType = characterType;
+        }
+        else
+        {
+            GameManager.instance.redCharacterType = characterType;
+        }
+
+        AudioManager.Instance.SoundChangeSkin();
+    }
+
+    /// <summary>
+    /// Starts the match once, whichever player presses first: loads Stade through the loading
+    /// screen.
+    /// </summary>
+    public void OnStart(InputAction.CallbackContext callback)
+    {
+        if (!callback.performed) return;
+        if (_isMatchStarting) return;
+        _isMatchStarting = true;
+
+        AudioManager.Instance.SoundStart();
+        SceneLoader.ChangeScene("Stade");
+    }
+
+    /// <summary>
+    /// Index of this player's entry in GameManager.matchPlayers, or -1.
+    /// </summary>
+    int FindPlayer()
+    {
+        for (int i = 0; i < GameManager.instance.matchPlayers.Count; i++)
+        {
+            if (GameManager.instance.matchPlayers[i].playerIndex == _playerIndex)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    void OnDestroy()
+    {
+        // The lobby players are destroyed with their scene, so a later lobby can start again.
+        _isMatchStarting = false;
     }
 }

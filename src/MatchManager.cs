@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Rendering;
-using static GameManager;
 
 /// <summary>
 /// Runs one match as a state machine polled in Update, and keeps a single live instance reachable
@@ -384,7 +383,7 @@ public class MatchManager : MonoBehaviour
         OnTimeOut -= MatchTimeOut;
     }
 
-    public Dictionary<GameManager.CharacterType, List<string>> aiPlayerNames = new Dictionary<GameManager.CharacterType, List<string>>();
+    public Dictionary<CharacterType, List<string>> aiPlayerNames = new Dictionary<CharacterType, List<string>>();
 
     [SerializeField] List<string> ghostNames = new List<string>();
     [SerializeField] List<string> robotNames = new List<string>();

@@ -30,10 +30,10 @@ public class OptionsSettings : MonoBehaviour
     void Start()
     {
 
-       // Sliders 0 and 1 both start at valueMusic, but Update writes slider 1 back into valueMusic
-       // each frame.
-       sliderValue[0].value = AudioSettings.valueMusic;
-       sliderValue[1].value = AudioSettings.valueFx;
+       // Slider 0 starts at the Main volume, slider 1 at the music, slider 2 at the effects.
+       sliderValue[0].value = AudioSettings.main;
+       sliderValue[1].value = AudioSettings.valueMusic;
+       sliderValue[2].value = AudioSettings.valueFx;
         
        
 
@@ -50,8 +50,8 @@ public class OptionsSettings : MonoBehaviour
     private void ChangeSoundValue()
     {
         // Slider 0 drives the Main RTPC, slider 1 the music, slider 2 the effects.
-        AudioSettings.valueMusic = sliderValue[0].value;
-        AkSoundEngine.SetRTPCValue("Main",AudioSettings.valueMusic, MainValue);
+        AudioSettings.main = sliderValue[0].value;
+        AkSoundEngine.SetRTPCValue("Main",AudioSettings.main, MainValue);
         
         AudioSettings.valueMusic = sliderValue[1].value;
         AkSoundEngine.SetRTPCValue("VolumeMusic",AudioSettings.valueMusic, Music);

@@ -64,7 +64,7 @@ public class Team : MonoBehaviour
         _switchId = 0;
 
         List<string> names;
-        if (team == TeamColor.BLUE)
+        if (team == TeamColor.Blue)
         {
             allieMap = map.blue;
             ennemiMap = map.red;
@@ -239,7 +239,7 @@ public class Team : MonoBehaviour
             GameObject charaGO;
 
             // Red characters spawn turned 180 degrees to face the blue side.
-            if(team == TeamColor.BLUE)
+            if(team == TeamColor.Blue)
                 charaGO = Instantiate(characterPrefab, spawnPos, Quaternion.identity);
             else
                 charaGO = Instantiate(characterPrefab, spawnPos, Quaternion.Euler(0,180,0));
@@ -267,7 +267,7 @@ public class Team : MonoBehaviour
 
             // blueCount and redCount are never reset, so a second CreateCharacters on the same
             // team takes the next UI slots and can run past the arrays.
-            if(team == TeamColor.BLUE)
+            if(team == TeamColor.Blue)
             {
                 myCharacters[i].GetComponent<Character>().bonusIm = UiManager.instance.blueBonus[blueCount];
                 myCharacters[i].GetComponent<Character>().bonusBand = UiManager.instance.blueBand[blueCount];

@@ -88,7 +88,7 @@ public class TractorBonus : MonoBehaviour
             {
                 // Stun direction points from the tractor to the character, pushing the character
                 // away from it.
-                collision.collider.GetComponent<Character>().Stun(collision.collider.transform.position - transform.position, null);
+                collision.collider.GetComponent<Character>().Stun(collision.collider.transform.position - transform.position, null, false);
                 collision.collider.GetComponent<Character>().DropChicken();
             }
         }

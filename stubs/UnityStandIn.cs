@@ -107,14 +107,14 @@ namespace UnityStandIn
         {
             Time.Advance(dt);
             InputRuntime.Frame();
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (Behaviour b in Behaviours())
             {
-                if (!b.started && b.awoken && b.isActiveAndEnabled && !b.destroyed)
+                if (b is MonoBehaviour mb && !mb.started && b.awoken && b.isActiveAndEnabled && !b.destroyed)
                 {
-                    b.started = true;
+                    mb.started = true;
                     if (Lifecycle.Call(b, "Start") is IEnumerator routine)
                     {
-                        StartCoroutine(b, routine);
+                        StartCoroutine(mb, routine);
                     }
                 }
             }
@@ -147,6 +147,7 @@ namespace UnityStandIn
             ActiveScene = "";
             Time.Reset();
             PlayerPrefs.Forget();
+            InputRuntime.Reset();
         }
 
         static List<Behaviour> Behaviours()
