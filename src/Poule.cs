@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.Events;
 
 /// <summary>
 /// The chicken with a fuse. Loose, it runs from the nearest character; a character touching it
@@ -311,9 +312,9 @@ public class Poule : MonoBehaviour
                 DataManager.instance.gamePlayerDatas[playerName] = p;
 
                 // The announcer list is read by index: one more goal, the next announce.
-                List<UnityEngine.Events.UnityAction> annoncer = AudioManager.Instance.annoncer;
-                if (annoncer.Count > 0)
+                if (AudioManager.Instance != null && AudioManager.Instance.annoncer.Count > 0)
                 {
+                    List<UnityAction> annoncer = AudioManager.Instance.annoncer;
                     annoncer[Mathf.Clamp(p.goalSerie - 1, 0, annoncer.Count - 1)]?.Invoke();
                 }
             }
