@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -28,7 +29,7 @@ namespace TMPro
     /// A dropdown of options. Setting a different value (with at least one option) clamps it to the options,
     /// shows the chosen option's text in captionText and invokes onValueChanged.
     /// </summary>
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -135,6 +136,31 @@ namespace TMPro
             if (m_CaptionText != null)
             {
                 m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text : "";
+            }
+        }
+
+        /// <summary>
+        /// A click opens the list: a child "Dropdown List" holding one button per option, named "Item i: text"; a
+        /// click on an item chooses it and closes the list.
+        /// </summary>
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || transform.Find("Dropdown List") != null)
+            {
+                return;
+            }
+            GameObject list = new GameObject("Dropdown List", typeof(RectTransform));
+            list.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                int index = i;
+                GameObject item = new GameObject("Item " + i + ": " + m_Options[i].text, typeof(RectTransform), typeof(Image), typeof(Button));
+                item.transform.SetParent(list.transform, false);
+                item.GetComponent<Button>().onClick.AddListener(() =>
+                {
+                    value = index;
+                    Destroy(list);
+                });
             }
         }
 

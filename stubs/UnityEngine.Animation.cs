@@ -1,6 +1,6 @@
 // Stand-in for Unity's animation system (Animator, its controller, AnimationClip, AnimationEvent), for running the
-// game's scripts without Unity. There are no poses: an Animator keeps its parameters and plays one clip at a time
-// (SetTrigger(x) plays the clip named x, a clip named "Entry" plays when the animator is enabled), and fires the
+// game's scripts without Unity. There are no poses: an Animator keeps its parameters and plays one clip at a time on each layer
+// (SetTrigger(x) plays the clip named x on its layer, a clip named "Entry" plays when the animator is enabled), and fires the
 // clip's events as SendMessage(functionName) on its GameObject. AnimatorRuntime.Frame advances the clips each frame.
 using System;
 using System.Collections.Generic;
@@ -15,10 +15,6 @@ namespace UnityEngine
         public float time;
         public string functionName;
 
-        public AnimationEvent()
-        {
-        }
-
         public AnimationEvent(float time, string functionName)
         {
             this.time = time;
@@ -30,64 +26,22 @@ namespace UnityEngine
     {
         /// <summary>Seconds; settable here so that a scene builder can make clips.</summary>
         public float length;
-        private List<AnimationEvent> _events = new List<AnimationEvent>();
-
-        public AnimationClip()
-        {
-        }
+        /// <summary>The controller layer whose state plays this clip; each layer plays one clip at a time.</summary>
+        public int layer;
+        public AnimationEvent[] events;
 
         public AnimationClip(string name, float length, params AnimationEvent[] events)
         {
             this.name = name;
             this.length = length;
-            _events.AddRange(events);
-        }
-
-        public AnimationEvent[] events
-        {
-            get { return _events.ToArray(); }
-            set { _events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
-        }
-
-        public void AddEvent(AnimationEvent evt)
-        {
-            _events.Add(evt);
-        }
-
-        /// <summary>The events sorted by time (stable for equal times).</summary>
-        internal List<AnimationEvent> SortedEvents()
-        {
-            List<AnimationEvent> sorted = new List<AnimationEvent>();
-            foreach (AnimationEvent e in _events)
-            {
-                if (e != null)
-                {
-                    sorted.Add(e);
-                }
-            }
-            for (int i = 1; i < sorted.Count; i++)
-            {
-                AnimationEvent e = sorted[i];
-                int j = i - 1;
-                while (j >= 0 && sorted[j].time > e.time)
-                {
-                    sorted[j + 1] = sorted[j];
-                    j--;
-                }
-                sorted[j + 1] = e;
-            }
-            return sorted;
+            this.events = events;
         }
     }
 
     /// <summary>The controller an Animator plays: here only the clips it holds.</summary>
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips = new AnimationClip[0];
-
-        public RuntimeAnimatorController()
-        {
-        }
+        public AnimationClip[] animationClips;
 
         public RuntimeAnimatorController(params AnimationClip[] clips)
         {
@@ -104,7 +58,7 @@ namespace UnityEngine
             _name = name;
         }
 
-        /// <summary>True for the name of the clip playing now.</summary>
+        /// <summary>True for the name of the clip playing now on that layer.</summary>
         public bool IsName(string name)
         {
             return _name != null && _name == name;
@@ -116,64 +70,29 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
 
-        [NonSerialized] private Dictionary<string, float> _floats = new Dictionary<string, float>();
-        [NonSerialized] private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        [NonSerialized] private HashSet<string> _triggers = new HashSet<string>();
+        [NonSerialized] private Dictionary<string, object> _parameters = new Dictionary<string, object>();
         [NonSerialized] private Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
-
-        [NonSerialized] private AnimationClip _clip;
-        [NonSerialized] private float _time;
-        [NonSerialized] private List<AnimationEvent> _pending;
-        [NonSerialized] private int _nextEvent;
-        [NonSerialized] private int _playCount;
+        /// <summary>Per layer: the clip playing and the time reached in it.</summary>
+        [NonSerialized] private Dictionary<int, KeyValuePair<AnimationClip, float>> _playing = new Dictionary<int, KeyValuePair<AnimationClip, float>>();
 
         public void SetFloat(string name, float value)
         {
-            _floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return _floats.TryGetValue(name, out value) ? value : 0f;
+            _parameters[name] = value;
         }
 
         public void SetBool(string name, bool value)
         {
-            _bools[name] = value;
+            _parameters[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            bool value;
-            return _bools.TryGetValue(name, out value) && value;
-        }
-
-        /// <summary>Plays the clip of that name from its start when the controller has one; the trigger stays set until ResetTrigger.</summary>
+        /// <summary>Plays the clip of that name from its start on its layer, when the controller has one.</summary>
         public void SetTrigger(string name)
         {
-            _triggers.Add(name);
             AnimationClip clip = FindClip(name);
             if (clip != null)
             {
-                Play(clip);
+                _playing[clip.layer] = new KeyValuePair<AnimationClip, float>(clip, 0f);
             }
-        }
-
-        public void ResetTrigger(string name)
-        {
-            _triggers.Remove(name);
-        }
-
-        /// <summary>Base layer 1, other layers 0 until set.</summary>
-        public float GetLayerWeight(int layerIndex)
-        {
-            float weight;
-            if (_layerWeights.TryGetValue(layerIndex, out weight))
-            {
-                return weight;
-            }
-            return layerIndex == 0 ? 1f : 0f;
         }
 
         public void SetLayerWeight(int layerIndex, float weight)
@@ -181,36 +100,30 @@ namespace UnityEngine
             _layerWeights[layerIndex] = weight;
         }
 
-        /// <summary>The clip playing now, whatever the layer asked for (one clip plays at a time).</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(_clip == null ? null : _clip.name);
+            return new AnimatorStateInfo(_playing.TryGetValue(layerIndex, out KeyValuePair<AnimationClip, float> p) ? p.Key.name : null);
         }
 
         private void OnEnable()
         {
-            AnimationClip entry = FindClip("Entry");
-            if (entry != null)
-            {
-                Play(entry);
-            }
+            SetTrigger("Entry");
         }
 
         private void OnDisable()
         {
-            _clip = null;
-            _pending = null;
+            _playing.Clear();
         }
 
         private AnimationClip FindClip(string name)
         {
-            if (runtimeAnimatorController == null || runtimeAnimatorController.animationClips == null)
+            if (runtimeAnimatorController == null)
             {
                 return null;
             }
             foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
             {
-                if (clip != null && clip.name == name)
+                if (clip.name == name)
                 {
                     return clip;
                 }
@@ -218,46 +131,40 @@ namespace UnityEngine
             return null;
         }
 
-        private void Play(AnimationClip clip)
-        {
-            _clip = clip;
-            _time = 0f;
-            _pending = clip.SortedEvents();
-            _nextEvent = 0;
-            _playCount++;
-        }
-
         /// <summary>
-        /// Advances the playing clip by dt * speed, firing each event whose time is reached, once. A handler that
-        /// starts another clip ends the old one's events. The clip stops at its end (no looping).
+        /// Advances each layer's clip by dt * speed, firing once each event whose time it passes, in time order.
+        /// A handler that starts another clip on that layer ends the old one's events. A clip stops at its end.
         /// </summary>
         internal void Advance(float dt)
         {
-            if (_clip == null || speed <= 0f || dt < 0f)
+            foreach (int layer in new List<int>(_playing.Keys))
             {
-                return;
-            }
-            AnimationClip clip = _clip;
-            int playCount = _playCount;
-            _time += dt * speed;
-            float reached = Mathf.Min(_time, clip.length);
-            while (_pending != null && _nextEvent < _pending.Count && _pending[_nextEvent].time <= reached)
-            {
-                AnimationEvent e = _pending[_nextEvent];
-                _nextEvent++;
-                if (!string.IsNullOrEmpty(e.functionName))
+                KeyValuePair<AnimationClip, float> p = _playing[layer];
+                AnimationClip clip = p.Key;
+                float from = p.Value;
+                float to = from + dt * speed;
+                _playing[layer] = new KeyValuePair<AnimationClip, float>(clip, to);
+                List<AnimationEvent> due = new List<AnimationEvent>();
+                foreach (AnimationEvent e in clip.events)
+                {
+                    if ((e.time > from || from == 0f && e.time == 0f) && e.time <= Mathf.Min(to, clip.length))
+                    {
+                        due.Add(e);
+                    }
+                }
+                due.Sort((a, b) => a.time.CompareTo(b.time));
+                foreach (AnimationEvent e in due)
                 {
                     gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+                    if (this == null || !isActiveAndEnabled || !_playing.TryGetValue(layer, out KeyValuePair<AnimationClip, float> now) || now.Key != clip || now.Value != to)
+                    {
+                        break;
+                    }
                 }
-                if (this == null || _playCount != playCount || _clip == null || !isActiveAndEnabled)
+                if (this == null || !_playing.TryGetValue(layer, out KeyValuePair<AnimationClip, float> after) || after.Key == clip && after.Value == to && to >= clip.length)
                 {
-                    return;
+                    _playing.Remove(layer);
                 }
-            }
-            if (_time >= clip.length)
-            {
-                _clip = null;
-                _pending = null;
             }
         }
     }

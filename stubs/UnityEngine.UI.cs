@@ -213,15 +213,26 @@ namespace UnityEngine.EventSystems
 
         void Update()
         {
-            if (m_FirstSelectionDone)
+            if (!m_FirstSelectionDone)
             {
-                return;
+                m_FirstSelectionDone = true;
+                if (m_CurrentSelected == null && m_FirstSelected != null)
+                {
+                    SetSelectedGameObject(m_FirstSelected);
+                }
             }
-            m_FirstSelectionDone = true;
-            if (m_CurrentSelected == null && m_FirstSelected != null)
+            // Move events: left and right (arrow keys, d-pad) step the selected slider.
+            Slider slider = m_CurrentSelected == null ? null : m_CurrentSelected.GetComponent<Slider>();
+            if (slider != null && slider.IsInteractable())
             {
-                SetSelectedGameObject(m_FirstSelected);
+                int move = (Pressed(k => k.rightArrowKey, g => g.dpad.right) ? 1 : 0) - (Pressed(k => k.leftArrowKey, g => g.dpad.left) ? 1 : 0);
+                slider.Step(move);
             }
+        }
+
+        static bool Pressed(Func<UnityEngine.InputSystem.Keyboard, UnityEngine.InputSystem.Controls.ButtonControl> key, Func<UnityEngine.InputSystem.Gamepad, UnityEngine.InputSystem.Controls.ButtonControl> button)
+        {
+            return key(UnityEngine.InputSystem.Keyboard.current).wasPressedThisFrame || UnityEngine.InputSystem.Gamepad.all.Any(g => button(g).wasPressedThisFrame);
         }
     }
 
@@ -531,9 +542,13 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        public virtual void SetValueWithoutNotify(float input)
+        /// <summary>A move event: one step is a tenth of the range, or 1 with whole numbers.</summary>
+        internal void Step(int direction)
         {
-            Set(input, false);
+            if (direction != 0)
+            {
+                Set(value + direction * (m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f));
+            }
         }
 
         protected virtual void Set(float input, bool sendCallback = true)

@@ -53,11 +53,11 @@ namespace Example
         static GameObject CharacterVisual(string name, Charactere charactere)
         {
             GameObject root = Obj(name, null, typeof(Animator), typeof(PlayersFx), typeof(UiPlayer), typeof(AnimationControler));
-            AnimationClip charge = new AnimationClip("Charge", 1.2f);
+            AnimationClip charge = new AnimationClip("Charge", 1.2f) { layer = 2 };
             root.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(
                 new AnimationClip("Attaque", 0.5f, new AnimationEvent(0.15f, "Attack"), new AnimationEvent(0.45f, "EndAttack")),
                 new AnimationClip("Dash", 0.6f, new AnimationEvent(0f, "StartDash"), new AnimationEvent(0.35f, "EndDash"), new AnimationEvent(0.6f, "EndAnimDash")),
-                new AnimationClip("Throw", 0.3f, new AnimationEvent(0.15f, "ShootChicken")),
+                new AnimationClip("Throw", 0.3f, new AnimationEvent(0.15f, "ShootChicken")) { layer = 2 },
                 new AnimationClip("StunT", 0.5f), charge, new AnimationClip("Celebrate", 1f), new AnimationClip("Lose", 1f));
 
             GameObject chargeVfx = Obj("ChargeVFX", root.transform, typeof(ParticleSystem), typeof(ParticleSystemRenderer));

@@ -1,0 +1,68 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts a scene as a new run of the example would (fresh settings file, the plain singletons of a new
+    /// process), and reads the log.
+    /// </summary>
+    static class Play
+    {
+        public static void Start(string scene)
+        {
+            Engine.PrefsPath = Path.Combine(Path.GetTempPath(), "tests-playerprefs.txt");
+            File.Delete(Engine.PrefsPath);
+            NewProcess();
+            Runner.Start(scene);
+        }
+
+        /// <summary>The static state a new process starts with.</summary>
+        public static void NewProcess()
+        {
+            typeof(MenuManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            AudioSettings.valueMusic = 5f;
+            AudioSettings.valueFx = 5f;
+            AudioSettings.main = 5f;
+            SoundHost.Rtpc.Clear();
+        }
+
+        public static void Script(params string[] lines)
+        {
+            Runner.Play(lines);
+        }
+
+        public static bool Logged(string text)
+        {
+            return Engine.Log.Any(l => l.Contains(text));
+        }
+
+        public static int Count(string text)
+        {
+            return Engine.Log.Count(l => l.Contains(text));
+        }
+
+        public static GameObject Find(string name)
+        {
+            return Engine.Objects.LastOrDefault(o => o.name == name);
+        }
+
+        public static T One<T>() where T : Component
+        {
+            return Engine.Components<T>().FirstOrDefault();
+        }
+
+        /// <summary>No script broke on the way.</summary>
+        public static void NoErrors()
+        {
+            Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception:") || l.Contains("Error:"));
+        }
+    }
+}
