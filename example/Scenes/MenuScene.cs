@@ -104,7 +104,7 @@ namespace Example
             Set(gs, "sliderSaturation", MakeSlider("SaturationSlider", general.transform, -100f, 100f, 0f, new Vector3(0f, 140f, 0f), gs.SlideSaturation));
             Set(gs, "screenResolution", MakeDropdown("ResolutionDropdown", general.transform, 1, new Vector3(0f, 80f, 0f), gs.SwitchScreenResolution,
                 "2560x1440", "1920x1080", "1280x720", "854x480", "640x360"));
-            Set(gs, "motionBlurQuality", MakeDropdown("MotionBlurQualityDropdown", general.transform, 0, new Vector3(0f, 20f, 0f), gs.SwitchMotionBlurQuality,
+            Set(gs, "motionBlurQuality", MakeDropdown("MotionBlurQualityDropdown", general.transform, 2, new Vector3(0f, 20f, 0f), gs.SwitchMotionBlurQuality,
                 "High", "Medium", "Low"));
             Set(gs, "toggleBloom", MakeToggle("BloomToggle", general.transform, "Bloom", true, new Vector3(-200f, -60f, 0f), gs.EnableBloom));
             Set(gs, "toggleDepthOfField", MakeToggle("DepthOfFieldToggle", general.transform, "Depth of field", true, new Vector3(-200f, -120f, 0f), gs.EnableDepthOfField));
