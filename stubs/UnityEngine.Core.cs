@@ -149,13 +149,9 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return FindObjectsOfType<T>().FirstOrDefault();
+            return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).FirstOrDefault();
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -600,18 +596,6 @@ namespace UnityEngine
             set { _localRotation = (_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value).normalized; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return _localRotation.eulerAngles; }
-            set { _localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -706,18 +690,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public IEnumerator GetEnumerator()
         {
             return _children.ToList().GetEnumerator();
@@ -772,8 +744,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 anchoredPosition;
-
         public Rect rect
         {
             get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); }
@@ -839,25 +809,6 @@ namespace UnityEngine
             Engine.StopCoroutines(c => c.owner == this && c.root == routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(c => c == routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Engine.StopCoroutines(c => c.owner == this && c.root != null && c.root.GetType().Name.Contains("<" + methodName + ">"));
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(c => c.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class ScriptableObject : Object
@@ -912,10 +863,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed class WaitUntil : YieldInstruction
     {
         internal Func<bool> predicate;
@@ -933,10 +880,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime = 0.02f;
-
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
@@ -964,11 +908,6 @@ namespace UnityEngine
             Engine.WriteDebug(message == null ? "Null" : message.ToString());
         }
 
-        public static void LogWarning(object message)
-        {
-            Engine.WriteDebug("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Engine.WriteDebug("Error: " + message);
@@ -977,11 +916,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static void Quit()
         {
             Engine.Write("Application.Quit");
@@ -1016,13 +950,9 @@ namespace UnityEngine
                             {
                                 _values[parts[0]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
                             }
-                            else if (parts[1] == "float")
-                            {
-                                _values[parts[0]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
-                            }
                             else
                             {
-                                _values[parts[0]] = parts[2];
+                                _values[parts[0]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -1039,22 +969,16 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
-        public static void SetString(string key, string value) { Values[key] = value; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
-
         public static void Save()
         {
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, object> kv in Values)
             {
-                string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
+                string type = kv.Value is int ? "int" : "float";
                 lines.Add(kv.Key + "\t" + type + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
             }
             File.WriteAllLines(Engine.PrefsPath, lines);
@@ -1085,31 +1009,10 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
         {
         }
     }

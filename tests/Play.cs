@@ -34,6 +34,25 @@ namespace Tests
             SoundHost.Rtpc.Clear();
         }
 
+        /// <summary>Runs until the match is Playing (after the intro and the countdown).</summary>
+        public static void UntilPlaying()
+        {
+            for (int i = 0; i < 120 && MatchManager.instance.matchState != MatchState.Playing; i++)
+            {
+                Runner.Wait(0.5f);
+            }
+            Assert.Equal(MatchState.Playing, MatchManager.instance.matchState);
+        }
+
+        /// <summary>A keyboard player joins the lobby, starts the match and waits for it to play.</summary>
+        public static Human HumanMatch()
+        {
+            Start("Lobby");
+            Script("wait 0.5", "tap Keyboard/space", "wait 0.3", "tap Keyboard/enter", "wait 5");
+            UntilPlaying();
+            return MatchManager.instance.blueTeam.myPlayers.OfType<Human>().Single();
+        }
+
         public static void Script(params string[] lines)
         {
             Runner.Play(lines);
