@@ -1,0 +1,188 @@
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The rules the match rests on, on an AI match whose players are held still (debug key i).</summary>
+    public class RuleTests
+    {
+        MatchManager match;
+        Character blue;
+        Character blueMate;
+        Character red;
+
+        void StillMatch()
+        {
+            Play.Start("Stade");
+            Play.UntilPlaying();
+            Play.Script("tap Keyboard/i");
+            match = MatchManager.instance;
+            match.currentChicken.currentTimer = 100f;
+            blue = match.blueTeam.myCharacters[0];
+            blueMate = match.blueTeam.myCharacters[1];
+            red = match.redTeam.myCharacters[0];
+        }
+
+        static GamePlayerData Data(Character c)
+        {
+            return DataManager.instance.gamePlayerDatas[c.myPlayer.playerName];
+        }
+
+        [Fact]
+        public void ThirdSlapStunsWhileShieldDashAndChargeChangeTheRule()
+        {
+            StillMatch();
+            Vector3 push = red.transform.position - blue.transform.position;
+            red.Hit(push, blue.myPlayer.playerName);
+            red.Hit(push, blue.myPlayer.playerName);
+            Assert.True(red.isHit);
+            Assert.Equal(0, Data(blue).stun);
+            red.Hit(push, blue.myPlayer.playerName);
+            Assert.Equal(1, Data(blue).stun);
+            Assert.Equal(15, Data(blue).score);
+            Assert.True(Play.Logged("Wwise: SlapA"));
+
+            blueMate.isShield = true;
+            blueMate.Hit(push, red.myPlayer.playerName);
+            blueMate.Stun(push, red.myPlayer.playerName, false);
+            Assert.False(blueMate.isHit);
+            blueMate.isShield = false;
+            blueMate.isTacle = true;
+            blueMate.Hit(push, red.myPlayer.playerName);
+            Assert.False(blueMate.isHit);
+            blueMate.isTacle = false;
+
+            blueMate.myPlayer.isLoading = true;
+            blueMate.Hit(push, red.myPlayer.playerName);
+            Assert.True(blueMate.isHit);
+            Assert.Equal(1, Data(red).stun);
+        }
+
+        [Fact]
+        public void StealsStunsAndDashesMoveTheChicken()
+        {
+            StillMatch();
+            Poule chicken = match.currentChicken;
+            chicken.CatchedByPlayer(red);
+            red.isShield = true;
+            blue.TryStealChicken(red);
+            Assert.Equal(red, chicken.capturedByChara);
+            red.isShield = false;
+            blue.TryStealChicken(red);
+            Assert.Equal(blue, chicken.capturedByChara);
+            Assert.Equal(blue.chickenHolded, chicken);
+            Assert.Equal(40, Data(blue).score);
+
+            blue.Stun(Vector3.forward, null, false);
+            Assert.Equal(blue, chicken.capturedByChara);
+            blue.Stun(Vector3.forward, red.myPlayer.playerName, false);
+            Assert.Null(chicken.capturedByChara);
+            Assert.Null(blue.chickenHolded);
+
+            chicken.CatchedByPlayer(red);
+            blueMate.transform.position = red.transform.position + new Vector3(0f, 0f, -4f);
+            blueMate.transform.LookAt(red.transform.position);
+            Play.Script("wait 1");
+            blueMate.Dash();
+            Play.Script("wait 0.4");
+            Assert.True(red.isHit);
+            Assert.Equal(blueMate, chicken.capturedByChara);
+            Assert.Equal(1, Data(blueMate).steal);
+        }
+
+        [Fact]
+        public void ThrowsGoFurtherWithForceAndAPassReachesATeammate()
+        {
+            StillMatch();
+            Poule chicken = match.currentChicken;
+            blue.transform.position = new Vector3(-10f, 0f, -10f);
+            blue.transform.rotation = Quaternion.identity;
+            chicken.CatchedByPlayer(blue);
+            blue.StartShootChicken(2);
+            Assert.Equal(0.2f, Time.timeScale);
+            Play.Script("wait 3");
+            Assert.Equal(1f, Time.timeScale);
+            float far = chicken.transform.position.z - blue.transform.position.z;
+            Assert.InRange(far, 25f, 35f);
+
+            blueMate.transform.position = blue.transform.position + new Vector3(8f, 0f, 0f);
+            chicken.CatchedByPlayer(blue);
+            blue.PassChicken();
+            Play.Script("wait 1");
+            Assert.Equal(blueMate, chicken.capturedByChara);
+        }
+
+        [Fact]
+        public void TheFuseWarnsThenExplodesCreditingTheCampItBlewUpIn()
+        {
+            StillMatch();
+            Poule chicken = match.currentChicken;
+            chicken.currentTimer = 3.2f;
+            Play.Script("wait 0.5");
+            Assert.True(chicken.isBoomSoon);
+            Assert.Equal(1, Play.Count("Wwise: Timer_Poule"));
+            Assert.False(Play.Logged("Wwise: Explosion"));
+
+            blue.transform.position = match.map.red.cage.position + new Vector3(0f, 0f, -5f);
+            chicken.CatchedByPlayer(blue);
+            Play.Script("wait 3");
+            Assert.True(Play.Logged("Wwise: Explosion"));
+            Assert.Equal(1, match.blueTeam.points);
+            Assert.Equal(0, match.redTeam.points);
+            Assert.Equal(1, Data(blue).goal);
+            Assert.Equal(1, Data(blue).explosed);
+            Assert.Equal(100, Data(blue).score);
+
+            Play.Script("wait 4", "tap Keyboard/i", "tap Keyboard/i");
+            chicken = match.currentChicken;
+            red.transform.position = match.map.red.cage.position + new Vector3(0f, 0f, -5f);
+            chicken.CatchedByPlayer(red);
+            Play.Script("tap Keyboard/u");
+            Assert.Equal(2, match.blueTeam.points);
+            Assert.Equal(0, Data(red).goal);
+            Assert.Equal(1, Data(red).explosed);
+        }
+
+        [Fact]
+        public void DigitsAndTimerAreDrawnFromSprites()
+        {
+            StillMatch();
+            UiManager ui = UiManager.instance;
+            Assert.Equal(new[] { "Digit1", "Digit0", "Digit5" }, ui.IntToSprite(105, false).Select(s => s.name));
+            Assert.Equal(new[] { "Digit3", "Digit4", "Digit7" }, ui.IntToSprite(347, false).Select(s => s.name));
+            Assert.Equal(new[] { "Digit7" }, ui.IntToSprite(7, false).Select(s => s.name));
+            Assert.Equal(new[] { "Digit0", "Digit7" }, ui.IntToSprite(7, true).Select(s => s.name));
+
+            ui.TimerChanged(125.7f);
+            Transform timer = Play.Find("Timer").transform;
+            string[] shown = timer.Cast<Transform>().Skip(timer.childCount - 5).Select(t => t.GetComponent<Image>().sprite.name).ToArray();
+            Assert.Equal(new[] { "Digit0", "Digit2", "DigitSeparator", "Digit0", "Digit5" }, shown);
+        }
+
+        [Fact]
+        public void AiSuperStatesFollowWhoHoldsTheChicken()
+        {
+            StillMatch();
+            AIPlayer ai = (AIPlayer)blue.myPlayer;
+            StateMachineManager machine = (StateMachineManager)typeof(AIPlayer).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai);
+            Poule chicken = match.currentChicken;
+
+            chicken.CatchedByPlayer(blue);
+            machine.Update();
+            Assert.Same(machine.haveChicken, machine.currentSuperState);
+            chicken.CatchedByPlayer(blueMate);
+            machine.Update();
+            Assert.Same(machine.allieHaveChicken, machine.currentSuperState);
+            chicken.CatchedByPlayer(red);
+            machine.Update();
+            Assert.Same(machine.chickenInTheirTeam, machine.currentSuperState);
+            chicken.FreeByPlayer(Vector3.zero, true);
+            machine.Update();
+            Assert.Same(machine.chickenOnGround, machine.currentSuperState);
+        }
+    }
+}
