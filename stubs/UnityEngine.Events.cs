@@ -20,30 +20,12 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
-        public int GetListenerCount()
-        {
-            return m_Listeners.Count;
-        }
-
         /// <summary>Calls the listeners in the order they were added; one added during the call waits for the next.</summary>
         public void Invoke()
         {
             foreach (UnityAction call in m_Listeners.ToArray())
             {
-                if (call != null)
-                {
-                    call();
-                }
+                call();
             }
         }
     }
@@ -58,21 +40,6 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
-        public int GetListenerCount()
-        {
-            return m_Listeners.Count;
-        }
-
         internal UnityAction<T0>[] Listeners()
         {
             return m_Listeners.ToArray();
@@ -80,12 +47,9 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in m_Listeners.ToArray())
+            foreach (UnityAction<T0> call in Listeners())
             {
-                if (call != null)
-                {
-                    call(arg0);
-                }
+                call(arg0);
             }
         }
     }

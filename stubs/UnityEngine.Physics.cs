@@ -1,9 +1,9 @@
 // Stand-in for Unity's 3D physics (UnityEngine.Physics, colliders, Rigidbody, contacts), for running the game's scripts without Unity.
-// Shapes are spheres (SphereCollider, and CapsuleCollider by its radius) or axis-aligned boxes (BoxCollider);
-// the centre of a shape is transform.position + transform.rotation * center, scale is ignored.
+// Every shape is an axis-aligned box of half size Half grown by Radius: a BoxCollider has no radius, a SphereCollider
+// or CapsuleCollider (by its radius) no size. Its centre is transform.position + transform.rotation * center.
 // Each frame PhysicsRuntime.Frame moves non-kinematic Rigidbodies and NavMeshAgents, then sends contact messages.
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.AI;
 using UnityStandIn;
 
@@ -13,169 +13,81 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        public Vector3 center;
 
-        /// <summary>The Rigidbody on this object or the nearest parent, as the engine attaches it.</summary>
-        public Rigidbody attachedRigidbody
+        internal virtual Vector3 Half
         {
-            get { return GetComponentInParent<Rigidbody>(); }
+            get { return Vector3.zero; }
         }
 
-        /// <summary>Live, enabled and on an object active in hierarchy.</summary>
+        internal virtual float Radius
+        {
+            get { return 0f; }
+        }
+
+        internal Vector3 Center
+        {
+            get { return transform.position + transform.rotation * center; }
+        }
+
         internal bool IsLive
         {
             get { return this != null && enabled && gameObject.activeInHierarchy; }
         }
 
-        internal Vector3 WorldCenter(Vector3 localCenter)
+        /// <summary>The Transform of the object hit: its Rigidbody's (here or in a parent) when it has one.</summary>
+        internal Transform HitTransform
         {
-            return transform.position + transform.rotation * localCenter;
+            get
+            {
+                Rigidbody rb = GetComponentInParent<Rigidbody>();
+                return rb != null ? rb.transform : transform;
+            }
         }
 
         /// <summary>Distance from a point to the shape (0 inside it).</summary>
-        internal abstract float DistanceTo(Vector3 point);
+        internal float DistanceTo(Vector3 point)
+        {
+            return Mathf.Max(0f, Gap(point - Center, Half).magnitude - Radius);
+        }
 
-        /// <summary>The point of the shape nearest to a point (the point itself when inside).</summary>
-        internal abstract Vector3 ClosestPoint(Vector3 point);
-
-        /// <summary>Distance along a ray of unit direction where it first enters the shape, or -1.</summary>
-        internal abstract float RayEntry(Vector3 origin, Vector3 direction);
-
-        /// <summary>Bounding sphere radius around the shape's centre, for quick rejection.</summary>
-        internal abstract float BoundingRadius { get; }
-
-        internal abstract Vector3 Center { get; }
+        /// <summary>How far an offset lies beyond a box of half size half, axis by axis.</summary>
+        internal static Vector3 Gap(Vector3 d, Vector3 half)
+        {
+            return new Vector3(Mathf.Max(0f, Mathf.Abs(d.x) - half.x), Mathf.Max(0f, Mathf.Abs(d.y) - half.y), Mathf.Max(0f, Mathf.Abs(d.z) - half.z));
+        }
     }
 
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        public Vector3 center;
 
-        internal override Vector3 Center
-        {
-            get { return WorldCenter(center); }
-        }
-
-        internal float Radius
+        internal override float Radius
         {
             get { return radius; }
-        }
-
-        internal override float BoundingRadius
-        {
-            get { return radius; }
-        }
-
-        internal override float DistanceTo(Vector3 point)
-        {
-            return Mathf.Max(0f, Vector3.Distance(point, Center) - radius);
-        }
-
-        internal override Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 c = Center;
-            Vector3 d = point - c;
-            if (d.magnitude <= radius)
-            {
-                return point;
-            }
-            return c + d.normalized * radius;
-        }
-
-        internal override float RayEntry(Vector3 origin, Vector3 direction)
-        {
-            return PhysicsShapes.RaySphere(origin, direction, Center, radius);
         }
     }
 
-    /// <summary>Treated as a sphere of its radius; height is kept for the callers only.</summary>
+    /// <summary>A sphere of its radius.</summary>
     public class CapsuleCollider : Collider
     {
         public float radius = 0.5f;
         public float height = 2f;
-        public Vector3 center;
 
-        internal override Vector3 Center
-        {
-            get { return WorldCenter(center); }
-        }
-
-        internal override float BoundingRadius
+        internal override float Radius
         {
             get { return radius; }
         }
-
-        internal override float DistanceTo(Vector3 point)
-        {
-            return Mathf.Max(0f, Vector3.Distance(point, Center) - radius);
-        }
-
-        internal override Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 c = Center;
-            Vector3 d = point - c;
-            if (d.magnitude <= radius)
-            {
-                return point;
-            }
-            return c + d.normalized * radius;
-        }
-
-        internal override float RayEntry(Vector3 origin, Vector3 direction)
-        {
-            return PhysicsShapes.RaySphere(origin, direction, Center, radius);
-        }
     }
 
-    /// <summary>An axis-aligned box of size around its centre (the object's rotation does not turn it).</summary>
+    /// <summary>The object's rotation does not turn the box.</summary>
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
 
-        internal override Vector3 Center
+        internal override Vector3 Half
         {
-            get { return WorldCenter(center); }
-        }
-
-        internal Vector3 Min
-        {
-            get { return Center - Half; }
-        }
-
-        internal Vector3 Max
-        {
-            get { return Center + Half; }
-        }
-
-        private Vector3 Half
-        {
-            get { return new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), Mathf.Abs(size.z)) * 0.5f; }
-        }
-
-        internal override float BoundingRadius
-        {
-            get { return Half.magnitude; }
-        }
-
-        internal override Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 min = Min;
-            Vector3 max = Max;
-            return new Vector3(
-                Mathf.Clamp(point.x, min.x, max.x),
-                Mathf.Clamp(point.y, min.y, max.y),
-                Mathf.Clamp(point.z, min.z, max.z));
-        }
-
-        internal override float DistanceTo(Vector3 point)
-        {
-            return Vector3.Distance(point, ClosestPoint(point));
-        }
-
-        internal override float RayEntry(Vector3 origin, Vector3 direction)
-        {
-            return PhysicsShapes.RayBox(origin, direction, Min, Max);
+            get { return size * 0.5f; }
         }
     }
 
@@ -184,344 +96,89 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        /// <summary>Kept for the callers; there is no gravity in the stand-in.</summary>
-        public bool useGravity = true;
     }
 
     public class Collision
     {
-        private readonly Collider _collider;
+        /// <summary>The other collider of the contact, and its HitTransform.</summary>
+        public readonly Collider collider;
+        public readonly Transform transform;
 
         internal Collision(Collider other)
         {
-            _collider = other;
-        }
-
-        /// <summary>The other collider of the contact.</summary>
-        public Collider collider
-        {
-            get { return _collider; }
-        }
-
-        /// <summary>The other collider's attached Rigidbody, or null.</summary>
-        public Rigidbody rigidbody
-        {
-            get { return _collider.attachedRigidbody; }
-        }
-
-        /// <summary>The Transform of the object hit: its Rigidbody's when it has one, else the collider's.</summary>
-        public Transform transform
-        {
-            get
-            {
-                Rigidbody rb = rigidbody;
-                return rb != null ? rb.transform : _collider.transform;
-            }
-        }
-
-        public GameObject gameObject
-        {
-            get { return transform.gameObject; }
+            collider = other;
+            transform = other.HitTransform;
         }
     }
 
     public struct RaycastHit
     {
-        private Collider _collider;
-        private Vector3 _point;
-        private float _distance;
+        public readonly Transform transform;
 
-        internal RaycastHit(Collider collider, Vector3 point, float distance)
+        internal RaycastHit(Collider collider)
         {
-            _collider = collider;
-            _point = point;
-            _distance = distance;
-        }
-
-        public Collider collider
-        {
-            get { return _collider; }
-        }
-
-        /// <summary>The Transform of the Rigidbody the collider is attached to, else of the collider.</summary>
-        public Transform transform
-        {
-            get
-            {
-                if (_collider == null)
-                {
-                    return null;
-                }
-                Rigidbody rb = _collider.attachedRigidbody;
-                return rb != null ? rb.transform : _collider.transform;
-            }
-        }
-
-        public Vector3 point
-        {
-            get { return _point; }
-        }
-
-        public float distance
-        {
-            get { return _distance; }
+            transform = collider.HitTransform;
         }
     }
 
     public struct Ray
     {
-        private Vector3 _origin;
-        private Vector3 _direction;
+        public readonly Vector3 origin;
+        public readonly Vector3 direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
-            _origin = origin;
-            _direction = direction.normalized;
-        }
-
-        public Vector3 origin
-        {
-            get { return _origin; }
-        }
-
-        /// <summary>Always of unit length (or zero).</summary>
-        public Vector3 direction
-        {
-            get { return _direction; }
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return _origin + _direction * distance;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
     }
 
-    /// <summary>
-    /// Queries see every enabled collider on an object active in hierarchy, triggers included.
-    /// </summary>
+    /// <summary>Queries see every enabled collider on an object active in hierarchy, triggers included.</summary>
     public static class Physics
     {
-        internal static readonly HashSet<ColliderPair> Ignored = new HashSet<ColliderPair>();
+        internal static readonly HashSet<(Collider, Collider)> Ignored = new HashSet<(Collider, Collider)>();
 
-        /// <summary>Colliders overlapping the sphere, in the engine's object order.</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            List<Collider> result = new List<Collider>();
-            foreach (Collider c in PhysicsRuntime.LiveColliders())
-            {
-                if (c.DistanceTo(position) <= radius)
-                {
-                    result.Add(c);
-                }
-            }
-            return result.ToArray();
+            return PhysicsRuntime.Live().Where(c => c.DistanceTo(position) <= radius).ToArray();
         }
 
-        /// <summary>
-        /// Sweeps a sphere from origin along direction (normalised; a zero direction makes it an overlap test)
-        /// for maxDistance. Colliders overlapping at the start are hit at distance 0 with point = origin.
-        /// </summary>
+        /// <summary>Every collider a sphere touches while moved from origin along direction for maxDistance.</summary>
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance)
         {
             Vector3 dir = direction.normalized;
-            if (float.IsInfinity(maxDistance) || maxDistance > 1e6f)
-            {
-                maxDistance = 1e6f;
-            }
-            List<RaycastHit> result = new List<RaycastHit>();
-            foreach (Collider c in PhysicsRuntime.LiveColliders())
-            {
-                float startDistance = c.DistanceTo(origin);
-                if (startDistance <= radius)
-                {
-                    result.Add(new RaycastHit(c, origin, 0f));
-                    continue;
-                }
-                if (dir == Vector3.zero || startDistance > radius + maxDistance)
-                {
-                    continue;
-                }
-                float t = PhysicsShapes.FirstContact(c, origin, dir, radius, maxDistance);
-                if (t >= 0f)
-                {
-                    Vector3 centre = origin + dir * t;
-                    result.Add(new RaycastHit(c, c.ClosestPoint(centre), t));
-                }
-            }
-            return result.ToArray();
+            return PhysicsRuntime.Live().Where(c => Nearest(c, origin, dir, maxDistance) <= radius).Select(c => new RaycastHit(c)).ToArray();
         }
 
-        /// <summary>
-        /// Nearest collider along the ray within maxDistance. A collider that contains the ray's origin is
-        /// not hit (as in the engine), so a ray cast from a character's own position skips that character.
-        /// </summary>
+        /// <summary>The nearest collider the ray enters within maxDistance; one holding the origin is not hit.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            Vector3 dir = ray.direction;
-            if (dir == Vector3.zero)
-            {
-                return false;
-            }
             float best = float.MaxValue;
-            Collider bestCollider = null;
-            foreach (Collider c in PhysicsRuntime.LiveColliders())
+            foreach (Collider c in PhysicsRuntime.Live())
             {
-                if (c.DistanceTo(ray.origin) <= 0f)
-                {
-                    continue;
-                }
-                float t = c.RayEntry(ray.origin, dir);
+                float t = c.DistanceTo(ray.origin) > 0f ? Entry(c, ray.origin - c.Center, ray.direction) : -1f;
                 if (t >= 0f && t <= maxDistance && t < best)
                 {
                     best = t;
-                    bestCollider = c;
+                    hitInfo = new RaycastHit(c);
                 }
             }
-            if (bestCollider == null)
-            {
-                return false;
-            }
-            hitInfo = new RaycastHit(bestCollider, ray.GetPoint(best), best);
-            return true;
+            return best < float.MaxValue;
         }
 
-        /// <summary>
-        /// Stops (or restores) contacts between two colliders. A contact they are in ends without an exit message.
-        /// </summary>
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        /// <summary>Stops contacts between two colliders; a contact they are in ends without an exit message.</summary>
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
         {
-            if (collider1 == null || collider2 == null)
-            {
-                return;
-            }
-            ColliderPair pair = new ColliderPair(collider1, collider2);
-            if (ignore)
-            {
-                Ignored.Add(pair);
-            }
-            else
-            {
-                Ignored.Remove(pair);
-            }
-        }
-    }
-
-    /// <summary>An unordered pair of colliders (the one with the smaller id first).</summary>
-    internal struct ColliderPair : IEquatable<ColliderPair>
-    {
-        public readonly Collider A;
-        public readonly Collider B;
-
-        public ColliderPair(Collider a, Collider b)
-        {
-            if (a.GetInstanceID() <= b.GetInstanceID())
-            {
-                A = a;
-                B = b;
-            }
-            else
-            {
-                A = b;
-                B = a;
-            }
+            Ignored.Add(PhysicsRuntime.Pair(collider1, collider2));
         }
 
-        public bool Equals(ColliderPair other)
+        /// <summary>Least distance from the collider to a segment: DistanceTo is convex along it (ternary search).</summary>
+        static float Nearest(Collider c, Vector3 origin, Vector3 dir, float length)
         {
-            return ReferenceEquals(A, other.A) && ReferenceEquals(B, other.B);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ColliderPair && Equals((ColliderPair)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(A.GetInstanceID(), B.GetInstanceID());
-        }
-    }
-
-    internal static class PhysicsShapes
-    {
-        /// <summary>Entry distance of a ray (unit direction) into a sphere, -1 when it misses or points away.</summary>
-        internal static float RaySphere(Vector3 origin, Vector3 dir, Vector3 centre, float radius)
-        {
-            Vector3 m = origin - centre;
-            float b = Vector3.Dot(m, dir);
-            float c = Vector3.Dot(m, m) - radius * radius;
-            if (c <= 0f)
-            {
-                return 0f;
-            }
-            if (b > 0f)
-            {
-                return -1f;
-            }
-            float disc = b * b - c;
-            if (disc < 0f)
-            {
-                return -1f;
-            }
-            return -b - Mathf.Sqrt(disc);
-        }
-
-        /// <summary>Entry distance of a ray (unit direction) into an axis-aligned box (slab test), or -1.</summary>
-        internal static float RayBox(Vector3 origin, Vector3 dir, Vector3 min, Vector3 max)
-        {
-            float tMin = 0f;
-            float tMax = float.MaxValue;
-            for (int axis = 0; axis < 3; axis++)
-            {
-                float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                float d = axis == 0 ? dir.x : axis == 1 ? dir.y : dir.z;
-                float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
-                float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
-                if (Mathf.Abs(d) < 1e-9f)
-                {
-                    if (o < lo || o > hi)
-                    {
-                        return -1f;
-                    }
-                    continue;
-                }
-                float t1 = (lo - o) / d;
-                float t2 = (hi - o) / d;
-                if (t1 > t2)
-                {
-                    float swap = t1;
-                    t1 = t2;
-                    t2 = swap;
-                }
-                tMin = Mathf.Max(tMin, t1);
-                tMax = Mathf.Min(tMax, t2);
-                if (tMin > tMax)
-                {
-                    return -1f;
-                }
-            }
-            return tMin;
-        }
-
-        /// <summary>
-        /// First distance t in [0, maxDistance] at which a sphere of radius moved from origin along dir touches
-        /// the collider, or -1. The distance from a moving point to a convex shape is convex in t, so the
-        /// minimum is found by ternary search and the first touch by bisection before it.
-        /// </summary>
-        internal static float FirstContact(Collider c, Vector3 origin, Vector3 dir, float radius, float maxDistance)
-        {
-            SphereCollider sphere = c as SphereCollider;
-            CapsuleCollider capsule = c as CapsuleCollider;
-            if (sphere != null || capsule != null)
-            {
-                float r = sphere != null ? sphere.radius : capsule.radius;
-                float t = RaySphere(origin, dir, c.Center, r + radius);
-                return t >= 0f && t <= maxDistance ? t : -1f;
-            }
             float lo = 0f;
-            float hi = maxDistance;
-            for (int i = 0; i < 60; i++)
+            float hi = length;
+            for (int i = 0; i < 40; i++)
             {
                 float m1 = lo + (hi - lo) / 3f;
                 float m2 = hi - (hi - lo) / 3f;
@@ -534,245 +191,136 @@ namespace UnityEngine
                     lo = m1;
                 }
             }
-            float tBest = (lo + hi) * 0.5f;
-            if (c.DistanceTo(origin + dir * tBest) > radius)
-            {
-                return -1f;
-            }
-            float a = 0f;
-            float b = tBest;
-            for (int i = 0; i < 40; i++)
-            {
-                float m = (a + b) * 0.5f;
-                if (c.DistanceTo(origin + dir * m) <= radius)
-                {
-                    b = m;
-                }
-                else
-                {
-                    a = m;
-                }
-            }
-            return b;
+            return c.DistanceTo(origin + dir * lo);
         }
 
-        internal static bool Overlap(Collider a, Collider b)
+        /// <summary>Distance along a unit direction at which a ray from m (relative to the centre) enters the shape, or -1.</summary>
+        static float Entry(Collider c, Vector3 m, Vector3 d)
         {
-            BoxCollider boxA = a as BoxCollider;
-            BoxCollider boxB = b as BoxCollider;
-            if (boxA != null && boxB != null)
+            if (c.Radius > 0f)
             {
-                Vector3 minA = boxA.Min;
-                Vector3 maxA = boxA.Max;
-                Vector3 minB = boxB.Min;
-                Vector3 maxB = boxB.Max;
-                return minA.x <= maxB.x && maxA.x >= minB.x
-                    && minA.y <= maxB.y && maxA.y >= minB.y
-                    && minA.z <= maxB.z && maxA.z >= minB.z;
+                float b = Vector3.Dot(m, d);
+                float disc = b * b - Vector3.Dot(m, m) + c.Radius * c.Radius;
+                return b > 0f || disc < 0f ? -1f : -b - Mathf.Sqrt(disc);
             }
-            if (boxA != null)
+            Vector3 h = c.Half;
+            float near = 0f;
+            float far = float.MaxValue;
+            return Slab(m.x, d.x, h.x, ref near, ref far) && Slab(m.y, d.y, h.y, ref near, ref far) && Slab(m.z, d.z, h.z, ref near, ref far) ? near : -1f;
+        }
+
+        /// <summary>Narrows [near, far] to where the ray lies within one axis of the box; false when it never does.</summary>
+        static bool Slab(float m, float d, float h, ref float near, ref float far)
+        {
+            if (d == 0f)
             {
-                return boxA.DistanceTo(b.Center) <= b.BoundingRadius;
+                return Mathf.Abs(m) <= h;
             }
-            if (boxB != null)
-            {
-                return boxB.DistanceTo(a.Center) <= a.BoundingRadius;
-            }
-            return Vector3.Distance(a.Center, b.Center) <= a.BoundingRadius + b.BoundingRadius;
+            float t1 = (-h - m) / d;
+            float t2 = (h - m) / d;
+            near = Mathf.Max(near, Mathf.Min(t1, t2));
+            far = Mathf.Min(far, Mathf.Max(t1, t2));
+            return near <= far;
         }
     }
 
     /// <summary>
-    /// Called by the core once per frame, after Start and before Update. Moves bodies, then sends contact
-    /// messages. A contact whose collider is destroyed, disabled or on an inactive object ends silently
-    /// (no exit message), as in the engine; OnTriggerExit is sent only when the two stop overlapping.
+    /// Frame is called by the core after Start and before Update. A contact whose collider is destroyed, disabled
+    /// or on an inactive object ends silently, as in the engine; OnTriggerExit is sent when the two stop overlapping.
     /// </summary>
     internal static class PhysicsRuntime
     {
-        private static readonly List<ColliderPair> _contacts = new List<ColliderPair>();
+        static List<(Collider, Collider)> _contacts = new List<(Collider, Collider)>();
 
-        internal static IEnumerable<Collider> LiveColliders()
+        internal static List<Collider> Live()
         {
-            foreach (Collider c in Engine.Components<Collider>())
-            {
-                if (c.IsLive)
-                {
-                    yield return c;
-                }
-            }
+            return Engine.Components<Collider>().Where(c => c.IsLive).ToList();
+        }
+
+        internal static (Collider, Collider) Pair(Collider a, Collider b)
+        {
+            return a.GetInstanceID() <= b.GetInstanceID() ? (a, b) : (b, a);
         }
 
         internal static void Frame(float dt)
         {
-            dt = Time.deltaTime;
-            MoveBodies(dt);
-            MoveAgents(dt);
+            foreach (Rigidbody rb in Engine.Components<Rigidbody>())
+            {
+                if (!rb.isKinematic && rb.gameObject.activeInHierarchy && rb.velocity != Vector3.zero)
+                {
+                    rb.transform.position = rb.transform.position + rb.velocity * dt;
+                }
+            }
+            foreach (NavMeshAgent agent in Engine.Components<NavMeshAgent>())
+            {
+                Rigidbody rb = agent.GetComponent<Rigidbody>();
+                if (agent.isActiveAndEnabled && (rb == null || rb.isKinematic))
+                {
+                    agent.Simulate(dt);
+                }
+            }
             Contacts();
         }
 
-        private static void MoveBodies(float dt)
+        static bool Overlap(Collider a, Collider b)
         {
-            List<Rigidbody> bodies = new List<Rigidbody>(Engine.Components<Rigidbody>());
-            foreach (Rigidbody rb in bodies)
-            {
-                if (rb == null || rb.isKinematic || !rb.gameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                Transform t = rb.transform;
-                if (rb.velocity != Vector3.zero)
-                {
-                    t.position = t.position + rb.velocity * dt;
-                }
-                if (rb.angularVelocity != Vector3.zero)
-                {
-                    Vector3 w = rb.angularVelocity;
-                    float angle = w.magnitude * Mathf.Rad2Deg * dt;
-                    t.rotation = Quaternion.AngleAxis(angle, w) * t.rotation;
-                }
-            }
+            return Collider.Gap(a.Center - b.Center, a.Half + b.Half).magnitude <= a.Radius + b.Radius;
         }
 
-        private static void MoveAgents(float dt)
+        static void Contacts()
         {
-            List<NavMeshAgent> agents = new List<NavMeshAgent>(Engine.Components<NavMeshAgent>());
-            foreach (NavMeshAgent agent in agents)
-            {
-                if (agent == null || !agent.isActiveAndEnabled)
-                {
-                    continue;
-                }
-                Rigidbody rb = agent.GetComponent<Rigidbody>();
-                if (rb != null && !rb.isKinematic)
-                {
-                    continue;
-                }
-                agent.Simulate(dt);
-            }
-        }
-
-        private static void Contacts()
-        {
-            List<Collider> live = new List<Collider>(LiveColliders());
-            Physics.Ignored.RemoveWhere(p => p.A == null || p.B == null);
-
-            HashSet<ColliderPair> now = new HashSet<ColliderPair>();
-            List<ColliderPair> nowOrdered = new List<ColliderPair>();
+            List<Collider> live = Live();
+            Physics.Ignored.RemoveWhere(p => p.Item1 == null || p.Item2 == null);
+            List<(Collider, Collider)> now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
             {
-                Collider a = live[i];
-                Transform rootA = a.transform.root;
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    Collider b = live[j];
-                    if (b.transform.root == rootA)
+                    (Collider, Collider) pair = Pair(live[i], live[j]);
+                    if (live[i].transform.root != live[j].transform.root && Overlap(live[i], live[j]) && !Physics.Ignored.Contains(pair))
                     {
-                        continue;
-                    }
-                    if (!PhysicsShapes.Overlap(a, b))
-                    {
-                        continue;
-                    }
-                    ColliderPair pair = new ColliderPair(a, b);
-                    if (Physics.Ignored.Contains(pair))
-                    {
-                        continue;
-                    }
-                    if (now.Add(pair))
-                    {
-                        nowOrdered.Add(pair);
+                        now.Add(pair);
                     }
                 }
             }
+            List<(Collider, Collider)> before = _contacts;
+            List<(Collider, Collider)> exits = before.Where(p => !now.Contains(p) && p.Item1.IsLive && p.Item2.IsLive
+                && !Physics.Ignored.Contains(p) && p.Item1.transform.root != p.Item2.transform.root).ToList();
+            _contacts = now;
 
-            List<ColliderPair> exits = new List<ColliderPair>();
-            HashSet<ColliderPair> before = new HashSet<ColliderPair>(_contacts);
-            foreach (ColliderPair pair in _contacts)
+            foreach ((Collider a, Collider b) in exits)
             {
-                if (now.Contains(pair))
+                if (a.isTrigger || b.isTrigger)
                 {
-                    continue;
-                }
-                // Destroyed, disabled, inactive or ignored: the contact ends silently.
-                if (!pair.A.IsLive || !pair.B.IsLive || Physics.Ignored.Contains(pair))
-                {
-                    continue;
-                }
-                if (pair.A.transform.root == pair.B.transform.root)
-                {
-                    continue;
-                }
-                exits.Add(pair);
-            }
-
-            _contacts.Clear();
-            _contacts.AddRange(nowOrdered);
-
-            foreach (ColliderPair pair in exits)
-            {
-                if (pair.A.isTrigger || pair.B.isTrigger)
-                {
-                    SendTrigger(pair.A, pair.B, "OnTriggerExit");
-                    SendTrigger(pair.B, pair.A, "OnTriggerExit");
+                    Send(a, "OnTriggerExit", b);
+                    Send(b, "OnTriggerExit", a);
                 }
             }
-
-            foreach (ColliderPair pair in nowOrdered)
+            foreach ((Collider a, Collider b) in now.Where(p => !before.Contains(p)).ToList())
             {
-                if (before.Contains(pair))
+                if (a.isTrigger || b.isTrigger)
                 {
-                    continue;
-                }
-                if (pair.A.isTrigger || pair.B.isTrigger)
-                {
-                    SendTrigger(pair.A, pair.B, "OnTriggerEnter");
-                    SendTrigger(pair.B, pair.A, "OnTriggerEnter");
+                    Send(a, "OnTriggerEnter", b);
+                    Send(b, "OnTriggerEnter", a);
                 }
                 else
                 {
-                    SendCollision(pair.A, pair.B);
-                    SendCollision(pair.B, pair.A);
+                    Send(a, "OnCollisionEnter", new Collision(b));
+                    Send(b, "OnCollisionEnter", new Collision(a));
                 }
             }
         }
 
-        /// <summary>Sends to the collider's own object, and to its Rigidbody's object when that is another one.</summary>
-        private static void SendTrigger(Collider self, Collider other, string message)
+        /// <summary>To the collider's own object, and to its Rigidbody's object when that is another one.</summary>
+        static void Send(Collider self, string message, object argument)
         {
-            if (self == null || other == null)
-            {
-                return;
-            }
-            foreach (GameObject target in Receivers(self))
-            {
-                target.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        private static void SendCollision(Collider self, Collider other)
-        {
-            if (self == null || other == null)
-            {
-                return;
-            }
-            Collision collision = new Collision(other);
-            foreach (GameObject target in Receivers(self))
-            {
-                target.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        private static List<GameObject> Receivers(Collider self)
-        {
-            List<GameObject> result = new List<GameObject>();
             GameObject own = self.gameObject;
-            result.Add(own);
-            Rigidbody rb = self.attachedRigidbody;
-            if (rb != null && rb.gameObject != own)
+            GameObject body = self.HitTransform.gameObject;
+            own.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
+            if (body != own)
             {
-                result.Add(rb.gameObject);
+                body.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
             }
-            return result;
         }
     }
 }

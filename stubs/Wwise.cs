@@ -5,33 +5,18 @@ using UnityEngine;
 
 namespace AK.Wwise
 {
-    /// <summary>
-    /// A Wwise event by name; posting it goes through AkSoundEngine.PostEvent.
-    /// </summary>
-    [System.Serializable]
+    /// <summary>A Wwise event by name (the scripts only import the namespace).</summary>
     public class Event
     {
         public string Name;
-
-        public uint Post(GameObject gameObject)
-        {
-            return AkSoundEngine.PostEvent(Name, gameObject);
-        }
     }
 }
 
-/// <summary>
-/// Posting an event writes "Wwise: name" to the engine log; an RTPC keeps its last value in SoundHost.Rtpc.
-/// </summary>
 public static class AkSoundEngine
 {
-    private static uint lastPlayingId;
-
-    public static uint PostEvent(string eventName, GameObject gameObject)
+    public static void PostEvent(string eventName, GameObject gameObject)
     {
         UnityStandIn.Engine.Write("Wwise: " + eventName);
-        lastPlayingId++;
-        return lastPlayingId;
     }
 
     public static void SetRTPCValue(string name, float value, GameObject gameObject)
@@ -42,14 +27,9 @@ public static class AkSoundEngine
 
 namespace UnityStandIn
 {
-    /// <summary>
-    /// Host-facing view of the sound stand-in.
-    /// </summary>
     public static class SoundHost
     {
-        /// <summary>
-        /// Last value set for each RTPC name.
-        /// </summary>
+        /// <summary>Last value set for each RTPC name.</summary>
         public static Dictionary<string, float> Rtpc = new Dictionary<string, float>();
     }
 }
