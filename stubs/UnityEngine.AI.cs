@@ -1,7 +1,9 @@
 // Stand-in for Unity's navigation agent (UnityEngine.AI.NavMeshAgent), for running the game's scripts without Unity.
-// There is no navigation mesh: PhysicsRuntime.Frame calls Simulate once per frame, which moves the agent on the
-// horizontal plane by the velocity the scripts set and turns it toward that heading.
+// There is no baked navigation mesh: PhysicsRuntime.Frame calls Simulate once per frame, which moves the agent on the
+// horizontal plane by the velocity the scripts set and turns it toward that heading; the walkable ground is the
+// height the agent was enabled at, less the solid static boxes (walls) that stand on it.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.AI
 {
@@ -11,6 +13,8 @@ namespace UnityEngine.AI
         /// <summary>Degrees per second.</summary>
         public float angularSpeed = 120f;
         [NonSerialized] public Vector3 velocity;
+        public float radius = 0.5f;
+        [NonSerialized] float _ground;
 
         /// <summary>Stops the agent.</summary>
         public void ResetPath()
@@ -18,9 +22,32 @@ namespace UnityEngine.AI
             velocity = Vector3.zero;
         }
 
+        void OnEnable()
+        {
+            _ground = transform.position.y;
+        }
+
         void OnDisable()
         {
             ResetPath();
+        }
+
+        /// <summary>Keeps the agent on the ground and out of the walls, pushed back across the nearest side.</summary>
+        internal void StayOnMesh(List<BoxCollider> walls)
+        {
+            Vector3 p = transform.position;
+            p.y = _ground;
+            foreach (BoxCollider wall in walls)
+            {
+                Vector3 d = p - wall.Center;
+                float x = wall.Half.x + radius - Mathf.Abs(d.x);
+                float z = wall.Half.z + radius - Mathf.Abs(d.z);
+                if (x > 0f && z > 0f)
+                {
+                    p += x < z ? new Vector3(Mathf.Sign(d.x) * x, 0f, 0f) : new Vector3(0f, 0f, Mathf.Sign(d.z) * z);
+                }
+            }
+            transform.position = p;
         }
 
         internal void Simulate(float dt)

@@ -1,7 +1,8 @@
 // Stand-in for Unity's 3D physics (UnityEngine.Physics, colliders, Rigidbody, contacts), for running the game's scripts without Unity.
 // Every shape is an axis-aligned box of half size Half grown by Radius: a BoxCollider has no radius, a SphereCollider
 // or CapsuleCollider (by its radius) no size. Its centre is transform.position + transform.rotation * center.
-// Each frame PhysicsRuntime.Frame moves non-kinematic Rigidbodies and NavMeshAgents, then sends contact messages.
+// Each frame PhysicsRuntime.Frame moves non-kinematic Rigidbodies and NavMeshAgents, keeps the agents on their
+// ground and out of solid static boxes, then sends contact messages.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.AI;
@@ -257,6 +258,14 @@ namespace UnityEngine
                 if (agent.isActiveAndEnabled && (rb == null || rb.isKinematic))
                 {
                     agent.Simulate(dt);
+                }
+            }
+            List<BoxCollider> walls = Live().OfType<BoxCollider>().Where(b => !b.isTrigger && b.GetComponentInParent<Rigidbody>() == null).ToList();
+            foreach (NavMeshAgent agent in Engine.Components<NavMeshAgent>())
+            {
+                if (agent.isActiveAndEnabled)
+                {
+                    agent.StayOnMesh(walls);
                 }
             }
             Contacts();

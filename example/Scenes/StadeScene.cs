@@ -45,10 +45,10 @@ namespace Example
                 Transform redCage = Box("RedCage", terrain, new Vector3(0f, 0f, 31f), new Vector3(12f, 4f, 4f), typeof(Cage)).transform;
                 blueCage.GetComponent<BoxCollider>().isTrigger = true;
                 redCage.GetComponent<BoxCollider>().isTrigger = true;
-                Box("WallNorth", terrain, new Vector3(-21f, 0f, 0f), new Vector3(2f, 4f, 70f), typeof(Wall));
-                Box("WallSouth", terrain, new Vector3(21f, 0f, 0f), new Vector3(2f, 4f, 70f), typeof(Wall));
-                Box("WallBlue", terrain, new Vector3(0f, 0f, -34f), new Vector3(44f, 4f, 2f), typeof(Wall));
-                Box("WallRed", terrain, new Vector3(0f, 0f, 34f), new Vector3(44f, 4f, 2f), typeof(Wall));
+                Box("WallNorth", terrain, new Vector3(-23f, 0f, 0f), new Vector3(6f, 4f, 74f), typeof(Wall));
+                Box("WallSouth", terrain, new Vector3(23f, 0f, 0f), new Vector3(6f, 4f, 74f), typeof(Wall));
+                Box("WallBlue", terrain, new Vector3(0f, 0f, -36f), new Vector3(52f, 4f, 6f), typeof(Wall));
+                Box("WallRed", terrain, new Vector3(0f, 0f, 36f), new Vector3(52f, 4f, 6f), typeof(Wall));
                 Obj("TractorSpawn", terrain, new Vector3(-16f, 0f, -26f), typeof(TractorSpawn)).GetComponent<TractorSpawn>().tractor = TractorPrefab();
                 Transform pathes = Obj("TractorPathes", null).transform;
                 TractorPath("PathAround", pathes, new Vector3(-16f, 0f, -26f), new Vector3(16f, 0f, -26f), new Vector3(16f, 0f, 26f), new Vector3(-16f, 0f, 26f));
