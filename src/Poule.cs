@@ -120,16 +120,12 @@ public class Poule : MonoBehaviour
 
     private void FollowHolder()
     {
-        Transform hold = capturedByChara.holdChickenPosition;
-        transform.position = hold != null ? hold.position : capturedByChara.transform.position;
+        transform.position = capturedByChara.holdChickenPosition.position;
         transform.rotation = capturedByChara.transform.rotation;
 
         // The agent is off while carried; its velocity mirrors the holder's for the AI's
         // predictions.
-        if (capturedByChara.agent != null)
-        {
-            agent.velocity = capturedByChara.agent.velocity;
-        }
+        agent.velocity = capturedByChara.agent.velocity;
     }
 
     /// <summary>
@@ -170,19 +166,16 @@ public class Poule : MonoBehaviour
         desired.y = 0f;
 
         Map map = MatchManager.instance.map;
-        if (map != null && map.chickenPos != null && map.blue.cage != null && map.red.cage != null)
+        float fieldRadius = Vector3.Distance(map.blue.cage.position, map.red.cage.position) / 2f;
+        Vector3 fromCentre = transform.position - map.chickenPos.position;
+        fromCentre.y = 0f;
+        if (fromCentre.magnitude > fieldRadius)
         {
-            float fieldRadius = Vector3.Distance(map.blue.cage.position, map.red.cage.position) / 2f;
-            Vector3 fromCentre = transform.position - map.chickenPos.position;
-            fromCentre.y = 0f;
-            if (fromCentre.magnitude > fieldRadius)
+            Vector3 outward = fromCentre.normalized;
+            float outwardSpeed = Vector3.Dot(desired, outward);
+            if (outwardSpeed > 0f)
             {
-                Vector3 outward = fromCentre.normalized;
-                float outwardSpeed = Vector3.Dot(desired, outward);
-                if (outwardSpeed > 0f)
-                {
-                    desired -= outward * outwardSpeed;
-                }
+                desired -= outward * outwardSpeed;
             }
         }
 
@@ -191,21 +184,14 @@ public class Poule : MonoBehaviour
 
     private Character FindNearestCharacter()
     {
-        List<Character> characters = new List<Character>();
-        if (MatchManager.instance.blueTeam != null && MatchManager.instance.blueTeam.myCharacters != null)
-        {
-            characters.AddRange(MatchManager.instance.blueTeam.myCharacters);
-        }
-        if (MatchManager.instance.redTeam != null && MatchManager.instance.redTeam.myCharacters != null)
-        {
-            characters.AddRange(MatchManager.instance.redTeam.myCharacters);
-        }
+        List<Character> characters = new List<Character>(MatchManager.instance.blueTeam.myCharacters);
+        characters.AddRange(MatchManager.instance.redTeam.myCharacters);
 
         Character nearest = null;
         float nearestDistance = float.MaxValue;
         foreach (Character c in characters)
         {
-            if (c == null || c.isOut)
+            if (c.isOut)
             {
                 continue;
             }
@@ -300,35 +286,26 @@ public class Poule : MonoBehaviour
         float toRedCage = Vector3.Distance(transform.position, map.red.cage.position);
         TeamColor team = toRedCage < toBlueCage ? TeamColor.Blue : TeamColor.Red;
 
-        if (_lastHolder != null && _lastHolder.myTeam != null && _lastHolder.myTeam.team == team && _lastHolder.myPlayer != null)
+        if (_lastHolder != null && _lastHolder.myTeam.team == team)
         {
             string playerName = _lastHolder.myPlayer.playerName;
-            GamePlayerData p;
-            if (DataManager.instance != null && DataManager.instance.gamePlayerDatas.TryGetValue(playerName, out p))
-            {
-                p.goal++;
-                p.goalSerie++;
-                p.score += (int)ScoreData.Goal;
-                DataManager.instance.gamePlayerDatas[playerName] = p;
+            GamePlayerData p = DataManager.instance.gamePlayerDatas[playerName];
+            p.goal++;
+            p.goalSerie++;
+            p.score += (int)ScoreData.Goal;
+            DataManager.instance.gamePlayerDatas[playerName] = p;
 
-                // The announcer list is read by index: one more goal, the next announce.
-                if (AudioManager.Instance != null && AudioManager.Instance.annoncer.Count > 0)
-                {
-                    List<UnityAction> annoncer = AudioManager.Instance.annoncer;
-                    annoncer[Mathf.Clamp(p.goalSerie - 1, 0, annoncer.Count - 1)]?.Invoke();
-                }
-            }
+            // The announcer list is read by index: one more goal, the next announce.
+            List<UnityAction> annoncer = AudioManager.Instance.annoncer;
+            annoncer[Mathf.Clamp(p.goalSerie - 1, 0, annoncer.Count - 1)]();
         }
 
-        if (capturedByChara != null && capturedByChara.myPlayer != null)
+        if (capturedByChara != null)
         {
             string playerName = capturedByChara.myPlayer.playerName;
-            GamePlayerData p;
-            if (DataManager.instance != null && DataManager.instance.gamePlayerDatas.TryGetValue(playerName, out p))
-            {
-                p.explosed++;
-                DataManager.instance.gamePlayerDatas[playerName] = p;
-            }
+            GamePlayerData p = DataManager.instance.gamePlayerDatas[playerName];
+            p.explosed++;
+            DataManager.instance.gamePlayerDatas[playerName] = p;
         }
 
         OnChickenBoom?.Invoke(team);
@@ -360,10 +337,7 @@ public class Poule : MonoBehaviour
         agent.enabled = false;
         FollowHolder();
 
-        if (AudioManager.Instance != null)
-        {
-            AudioManager.Instance.SoundChicken();
-        }
+        AudioManager.Instance.SoundChicken();
 
         OnChickenCatched?.Invoke();
     }
@@ -451,7 +425,7 @@ public class Poule : MonoBehaviour
             return;
         }
 
-        if (MatchManager.instance != null && MatchManager.instance.matchState != MatchState.Playing)
+        if (MatchManager.instance.matchState != MatchState.Playing)
         {
             return;
         }
