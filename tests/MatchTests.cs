@@ -152,6 +152,13 @@ namespace Tests
             Character blue = MatchManager.instance.blueTeam.myCharacters[0];
             Assert.Equal("GhostDefault", blue.visual.GetComponent<UiPlayer>().mainRenderer[0].material.name);
 
+            UiPlayer marker = red.visual.GetComponent<UiPlayer>();
+            Assert.Equal(0f, marker.angle);
+            Play.Script("tap Keyboard/i");
+            red.transform.position = new[] { -200f, 200f }.Select(z => new Vector3(0f, 0f, z)).First(p => Camera.main.WorldToScreenPoint(p + new Vector3(0f, 3f, 0f)).x < 0f);
+            Play.Script("wait 0.1");
+            Assert.Equal(180f, marker.angle);
+
             Play.Script("tap Keyboard/u");
             Animator spectator = Play.Find("Spectator0").GetComponent<Animator>();
             Assert.True(spectator.GetCurrentAnimatorStateInfo(0).IsName("Celebrate") || spectator.GetCurrentAnimatorStateInfo(0).IsName("Fly"));

@@ -28,6 +28,8 @@ namespace Tests
             Play.Script("tap Keyboard/escape", "wait 0.5", "hover Options");
             Assert.True(Play.Find("MainMenu").activeInHierarchy);
             Assert.Equal("Options", EventSystem.current.currentSelectedGameObject.name);
+            Play.Script("wait 0.1");
+            Assert.Equal("FrameSettings", Play.Find("Frame").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
             Play.Script("click Quit", "wait 1");
             Assert.True(Engine.Quit);

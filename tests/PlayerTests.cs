@@ -27,8 +27,13 @@ namespace Tests
             Assert.Equal(SkinType.Golden, gm.redSkinType);
             Assert.Equal(SkinType.Space, gm.blueSkinType);
 
-            Play.Script("hover HelpButton");
+            Play.Script("hover HelpButton", "hover ExitButton", "hover RedArrowLeft");
             Assert.True(Play.Find("HelpPanel").activeInHierarchy);
+            Assert.True(Play.Find("ExitFrame").activeInHierarchy);
+            Assert.True(Play.Find("RedArrowLeft").transform.GetChild(0).gameObject.activeInHierarchy);
+            Play.Script("unhover ExitButton", "unhover RedArrowLeft");
+            Assert.False(Play.Find("ExitFrame").activeInHierarchy);
+            Assert.False(Play.Find("RedArrowLeft").transform.GetChild(0).gameObject.activeInHierarchy);
             Play.Script("tap Keyboard/enter", "tap Gamepad1/start", "wait 6");
             Assert.Equal(1, Play.Count("Wwise: Start"));
             Assert.Equal("Stade", Engine.ActiveScene);
@@ -111,6 +116,13 @@ namespace Tests
             Play.Script("click PauseQuit", "click No", "wait 0.1");
             Assert.True(Play.Find("Pause").activeInHierarchy);
             Assert.Equal("Stade", Engine.ActiveScene);
+
+            Play.Script("click PauseOptions", "wait 0.1");
+            Assert.True(Play.Find("Options").activeInHierarchy);
+            Play.Script("tap Keyboard/escape", "wait 0.1");
+            Assert.False(Play.Find("Options").activeInHierarchy);
+            Assert.True(Play.Find("Pause").activeInHierarchy);
+            Assert.Equal(MatchState.Pause, match.matchState);
 
             Play.Script("click Resume", "wait 0.1");
             Assert.Equal(MatchState.Playing, match.matchState);
