@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Rendering;
+using static GameManager;
 
 /// <summary>
 /// Runs one match as a state machine polled in Update, and keeps a single live instance reachable
