@@ -82,7 +82,9 @@ namespace Tests
             Assert.Equal(1, match.redTeam.points);
             Assert.Equal(MatchState.EndRound, match.matchState);
             Assert.Equal(new[] { "Digit1" }, Sprites("ScoreRed"));
-            Play.Script("wait 3.5");
+            Play.Script("wait 3");
+            Assert.Equal(MatchState.EndRound, match.matchState);
+            Play.Script("wait 0.5");
             Assert.Equal(MatchState.Playing, match.matchState);
             Assert.True(first == null);
             Assert.Equal(match.map.chickenPos.position, match.currentChicken.transform.position);
