@@ -1029,7 +1029,6 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName;
-        public string fileName;
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -1128,13 +1127,6 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent, bool hasPose, Vector3 pos, Quaternion rot, bool worldSpace)
         {
-            if (original is ScriptableObject)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             Engine.BeginBuild();
@@ -1373,11 +1365,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -1386,11 +1373,6 @@ namespace UnityEngine.SceneManagement
             op.sceneName = sceneName;
             Engine.QueueLoad(op);
             return op;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.ActiveScene };
         }
     }
 }
