@@ -63,6 +63,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ASlapHitsTheEnemyKnocksTheChickenAndWearsACrateInFront()
+        {
+            StillMatch();
+            BonusContainer crate = Play.One<BonusContainer>();
+            blue.transform.position = crate.transform.position + new Vector3(0f, 0f, -3f);
+            blue.transform.rotation = Quaternion.identity;
+            red.transform.position = blue.transform.position + new Vector3(1.5f, 0f, 2f);
+            match.currentChicken.transform.position = blue.transform.position + new Vector3(-1.5f, 0f, 2f);
+            blueMate.transform.position = blue.transform.position + new Vector3(0f, 0f, -2f);
+            blue.StartSlap();
+            Play.Script("wait 0.6");
+            Assert.Equal(2, crate.hp);
+            Assert.True(red.isHit);
+            Assert.False(blueMate.isHit);
+            Assert.True(match.currentChicken.transform.position.z > blue.transform.position.z + 4f);
+            Assert.False(blue.isAttack);
+        }
+
+        [Fact]
         public void StealsStunsAndDashesMoveTheChicken()
         {
             StillMatch();

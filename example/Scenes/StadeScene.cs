@@ -49,6 +49,13 @@ namespace Example
                 Box("WallSouth", terrain, new Vector3(23f, 0f, 0f), new Vector3(6f, 4f, 74f), typeof(Wall));
                 Box("WallBlue", terrain, new Vector3(0f, 0f, -36f), new Vector3(52f, 4f, 6f), typeof(Wall));
                 Box("WallRed", terrain, new Vector3(0f, 0f, 36f), new Vector3(52f, 4f, 6f), typeof(Wall));
+                // Crates that slaps wear down.
+                foreach (float x in new[] { -14f, 14f })
+                {
+                    GameObject crate = Obj("BonusCrate", terrain, new Vector3(x, 0f, 0f), typeof(SphereCollider), typeof(BonusContainer));
+                    crate.GetComponent<SphereCollider>().isTrigger = true;
+                    crate.GetComponent<BonusContainer>().hp = 3;
+                }
                 Obj("TractorSpawn", terrain, new Vector3(-16f, 0f, -26f), typeof(TractorSpawn)).GetComponent<TractorSpawn>().tractor = TractorPrefab();
                 Transform pathes = Obj("TractorPathes", null).transform;
                 TractorPath("PathAround", pathes, new Vector3(-16f, 0f, -26f), new Vector3(16f, 0f, -26f), new Vector3(16f, 0f, 26f), new Vector3(-16f, 0f, 26f));
@@ -347,6 +354,10 @@ namespace Example
                 line.goal = Text("Goal", line.transform, "0");
                 line.steal = Text("Steal", line.transform, "0");
                 line.explosed = Text("Explosed", line.transform, "0");
+                LineSetting row = line.gameObject.AddComponent<LineSetting>();
+                row.nameP = line.nameP;
+                row.score = line.score;
+                row.background = line.GetComponent<Image>();
                 return Prefab(line.gameObject);
             }
 
