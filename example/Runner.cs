@@ -55,7 +55,18 @@ namespace Example
             {
                 return;
             }
-            string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            try
+            {
+                Run(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Engine.Write("Bad command: " + line + " (" + e.Message + ")");
+            }
+        }
+
+        static void Run(string[] parts)
+        {
             string arg = parts.Length > 1 ? parts[1] : "";
             string device = arg.Split('/')[0];
             string control = arg.Contains('/') ? arg.Substring(device.Length + 1) : "";
@@ -87,7 +98,7 @@ namespace Example
                     Dump.Write();
                     break;
                 default:
-                    Engine.Write("Unknown command: " + line);
+                    Engine.Write("Unknown command: " + string.Join(" ", parts));
                     break;
             }
         }

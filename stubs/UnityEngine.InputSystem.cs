@@ -673,11 +673,6 @@ namespace UnityStandIn
             Queue<Vector2Control>(device, control, new Vector2(x, y));
         }
 
-        public static void Reset()
-        {
-            InputRuntime.Reset();
-        }
-
         static void Queue<T>(string device, string control, Vector2 value) where T : InputControl
         {
             InputDevice d = InputRuntime.Device(device);
