@@ -81,7 +81,7 @@ namespace Tests
         /// <summary>No script broke on the way.</summary>
         public static void NoErrors()
         {
-            Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception:") || l.Contains("Error:"));
+            Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception:") || l.Contains("Error:") || l.Contains(" command: "));
         }
     }
 }
