@@ -44,10 +44,14 @@ namespace Tests
             Assert.Equal(MatchState.Playing, MatchManager.instance.matchState);
         }
 
-        /// <summary>A keyboard player joins the lobby, starts the match and waits for it to play.</summary>
+        /// <summary>
+        /// A keyboard player joins the lobby of a 2v2 (as the menu's 2v2 button leaves it), starts the match and
+        /// waits for it to play.
+        /// </summary>
         public static Human HumanMatch()
         {
             Start("Lobby");
+            GameManager.instance.matchFormat = MatchFormat.TwoVTwo;
             Script("wait 0.5", "tap Keyboard/space", "wait 0.3", "tap Keyboard/enter", "wait 5");
             UntilPlaying();
             return MatchManager.instance.blueTeam.myPlayers.OfType<Human>().Single();

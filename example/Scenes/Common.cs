@@ -13,13 +13,14 @@ namespace Example
         static readonly string[] VisualNames = { "Ghost", "Robot", "Alien" };
 
         /// <summary>
-        /// What every scene holds: the GameManager (with the character visuals), the AudioManager, the
-        /// EventSystem, the fade screen and the post-process volume read by LoadSettings.
+        /// What every scene holds: the GameManager (with the character visuals, and the format a match has
+        /// when the scene is started directly), the AudioManager, the EventSystem, the fade screen and the
+        /// post-process volume read by LoadSettings.
         /// </summary>
-        public static EventSystem AddCommon()
+        public static EventSystem AddCommon(MatchFormat format = MatchFormat.TwoVTwo)
         {
             GameManager gameManager = Obj("GameManager", null, typeof(GameManager)).GetComponent<GameManager>();
-            gameManager.matchFormat = MatchFormat.TwoVTwo;
+            gameManager.matchFormat = format;
             gameManager.blueCharacterType = CharacterType.Ghost;
             gameManager.redCharacterType = CharacterType.Alien;
             gameManager.playerColors = new[] { new Color(1f, 0.3f, 0.3f), new Color(0.3f, 0.5f, 1f), new Color(0.3f, 1f, 0.4f), new Color(1f, 0.9f, 0.2f) };

@@ -16,7 +16,7 @@ namespace Example
         /// </summary>
         static void BuildLobby()
         {
-            AddCommon();
+            AddCommon(MatchFormat.OneVOne);
 
             GameObject cam = Obj("Main Camera", null, new Vector3(0f, 5f, -10f), typeof(Camera));
             cam.tag = "MainCamera";
