@@ -260,7 +260,8 @@ namespace UnityEngine
                     agent.Simulate(dt);
                 }
             }
-            List<BoxCollider> walls = Live().OfType<BoxCollider>().Where(b => !b.isTrigger && b.GetComponentInParent<Rigidbody>() == null).ToList();
+            List<Collider> live = Live();
+            List<BoxCollider> walls = live.OfType<BoxCollider>().Where(b => !b.isTrigger && b.GetComponentInParent<Rigidbody>() == null).ToList();
             foreach (NavMeshAgent agent in Engine.Components<NavMeshAgent>())
             {
                 if (agent.isActiveAndEnabled)
@@ -268,7 +269,7 @@ namespace UnityEngine
                     agent.StayOnMesh(walls);
                 }
             }
-            Contacts();
+            Contacts(live);
         }
 
         static bool Overlap(Collider a, Collider b)
@@ -276,9 +277,8 @@ namespace UnityEngine
             return Collider.Gap(a.Center - b.Center, a.Half + b.Half).magnitude <= a.Radius + b.Radius;
         }
 
-        static void Contacts()
+        static void Contacts(List<Collider> live)
         {
-            List<Collider> live = Live();
             Physics.Ignored.RemoveWhere(p => p.Item1 == null || p.Item2 == null);
             List<(Collider, Collider)> now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)

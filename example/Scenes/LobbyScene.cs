@@ -26,23 +26,22 @@ namespace Example
             manager.maxPlayerCount = 6;
 
             Transform canvas = Obj("LobbyCanvas", null, typeof(RectTransform), typeof(Canvas)).transform;
-            LobbyText("Title", canvas, new Vector3(0f, 480f, 0f), "Lobby");
-            LobbyText("JoinText", canvas, new Vector3(0f, 400f, 0f), "Press a button to join");
-            LobbyText("ControlsText", canvas, new Vector3(0f, -400f, 0f), "Left / Right: team   Up / Down: character");
-            LobbyText("StartText", canvas, new Vector3(0f, -460f, 0f), "Press Start to play");
+            Text("Title", canvas, "Lobby", new Vector3(0f, 480f, 0f));
+            Text("JoinText", canvas, "Press a button to join", new Vector3(0f, 400f, 0f));
+            Text("ControlsText", canvas, "Left / Right: team   Up / Down: character", new Vector3(0f, -400f, 0f));
+            Text("StartText", canvas, "Press Start to play", new Vector3(0f, -460f, 0f));
 
             LobbyTeam(canvas, TeamColor.Blue, -500f);
             LobbyTeam(canvas, TeamColor.Red, 500f);
 
             GameObject help = LobbyImage("HelpButton", canvas, new Vector3(860f, 460f, 0f), "HelpButton");
             GameObject helpPanel = LobbyFrame("HelpPanel", help.transform);
-            LobbyText("HelpText", helpPanel.transform, Vector3.zero,
-                "Join with any button, choose a team and a character, click a paint stain for a skin");
+            Text("HelpText", helpPanel.transform, "Join with any button, choose a team and a character, click a paint stain for a skin");
             Set(help.AddComponent<HelpButton>(), "frame", helpPanel);
 
             GameObject exit = LobbyImage("ExitButton", canvas, new Vector3(-860f, 460f, 0f), "ExitButton");
             exit.AddComponent<Button>();
-            LobbyText("ExitText", exit.transform, Vector3.zero, "Exit");
+            Text("ExitText", exit.transform, "Exit");
             Set(exit.AddComponent<ExitPromptButton>(), "frame", LobbyFrame("ExitFrame", exit.transform));
         }
 
@@ -82,7 +81,7 @@ namespace Example
         {
             string team = color.ToString();
             Transform panel = Obj(team + "Team", canvas, new Vector3(x, 0f, 0f), typeof(RectTransform)).transform;
-            LobbyText(team + "TeamText", panel, new Vector3(0f, 300f, 0f), team + " team");
+            Text(team + "TeamText", panel, team + " team", new Vector3(0f, 300f, 0f));
             LobbyArrow(team + "ArrowLeft", panel, -250f, -1);
             LobbyArrow(team + "ArrowRight", panel, 250f, 1);
 
@@ -123,13 +122,6 @@ namespace Example
             {
                 go.AddComponent(t);
             }
-            return go;
-        }
-
-        static GameObject LobbyText(string name, Transform parent, Vector3 position, string caption)
-        {
-            GameObject go = Obj(name, parent, position, typeof(RectTransform), typeof(TextMeshProUGUI));
-            go.GetComponent<TextMeshProUGUI>().text = caption;
             return go;
         }
     }

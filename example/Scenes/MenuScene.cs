@@ -268,23 +268,6 @@ namespace Example
             Text("LoadingText", canvas.transform, "Loading...", new Vector3(0f, -400f, 0f));
         }
 
-        /// <summary>A UI object (RectTransform) with the given components.</summary>
-        static GameObject Ui(string name, Transform parent, params Type[] components)
-        {
-            Type[] all = new Type[components.Length + 1];
-            all[0] = typeof(RectTransform);
-            components.CopyTo(all, 1);
-            return Obj(name, parent, all);
-        }
-
-        static TextMeshProUGUI Text(string name, Transform parent, string caption, Vector3 position)
-        {
-            TextMeshProUGUI text = Ui(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-            text.transform.localPosition = position;
-            text.text = caption;
-            return text;
-        }
-
         /// <summary>
         /// A tagged button with its caption; hovering selects it (ButtonScript, and Menu for the tags it knows);
         /// a click calls the given handlers.

@@ -303,23 +303,11 @@ namespace Example
 
             // ---- The HUD: score and timer, bonus icons, start text, pause menu, quit prompt, options, end screen.
 
-            static GameObject Ui(string name, Transform parent, params Type[] types)
-            {
-                return Obj(name, parent, types.Prepend(typeof(RectTransform)).ToArray());
-            }
-
             static Image Img(string name, Transform parent, string sprite = null)
             {
                 Image image = Ui(name, parent, typeof(Image)).GetComponent<Image>();
                 image.sprite = sprite == null ? null : Art(sprite);
                 return image;
-            }
-
-            static TMP_Text Text(string name, Transform parent, string text)
-            {
-                TMP_Text t = Ui(name, parent, typeof(TextMeshProUGUI)).GetComponent<TMP_Text>();
-                t.text = text;
-                return t;
             }
 
             static Button Btn(string name, Transform parent, string tag, float width, params UnityAction[] clicks)
