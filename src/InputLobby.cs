@@ -4,8 +4,9 @@ using UnityEngine.InputSystem;
 
 /// <summary>
 /// Lobby side of one joined player: the Lobby scene's player prefab wires its PlayerInput events
-/// to the handlers below. The player joins the blue team, then picks a team, its team's character,
-/// and any player can start the match.
+/// to the handlers below. The player joins the blue team, or the red one when blue is full for the
+/// format, then picks a team with room, its team's character other than the other team's, and any
+/// player can start the match. A player for whom neither team has room plays no part.
 /// </summary>
 public class InputLobby : MonoBehaviour
 {
@@ -30,8 +31,7 @@ public class InputLobby : MonoBehaviour
         team[0] = "blue";
         team[1] = "red";
 
-        // Joins on the blue team with the first gamepad the PlayerInput holds, or none for the
-        // keyboard and mouse.
+        // Joins with the first gamepad the PlayerInput holds, or none for the keyboard and mouse.
         PlayerInput playerInput = GetComponent<PlayerInput>();
         _playerIndex = playerInput.playerIndex;
         Gamepad gamepad = null;
@@ -44,18 +44,23 @@ public class InputLobby : MonoBehaviour
             }
         }
 
-        MatchPlayerStruct player = new MatchPlayerStruct();
-        player.playerIndex = _playerIndex;
-        player.teamColor = TeamColor.Blue;
-        player.playerGamepad = gamepad;
-        indexT = 0;
-
         // Player indexes count from 0 in each lobby: the first one to join drops the players of an
         // earlier lobby, and an index already listed is replaced, not added twice.
         if (_playerIndex == 0)
         {
             GameManager.instance.matchPlayers.Clear();
         }
+
+        MatchPlayerStruct player = new MatchPlayerStruct();
+        player.playerIndex = _playerIndex;
+        indexT = HasRoom(TeamColor.Blue) ? 0 : 1;
+        player.teamColor = (TeamColor)Enum.Parse(typeof(TeamColor), team[indexT], true);
+        player.playerGamepad = gamepad;
+        if (!HasRoom(player.teamColor))
+        {
+            return;
+        }
+
         int i = FindPlayer();
         if (i >= 0)
         {
@@ -77,29 +82,29 @@ public class InputLobby : MonoBehaviour
 
     /// <summary>
     /// Only the performed phase is read; values of 0.1 or more count as positive, everything else
-    /// as negative.
+    /// as negative. A team that is full for the format refuses the player.
     /// </summary>
     public void OnTeam(InputAction.CallbackContext callback)
     {
-        if (!callback.performed) return;
+        int i = FindPlayer();
+        if (!callback.performed || i < 0) return;
         float value = callback.ReadValue<float>();
+        int wanted;
         if (value >= 0.1)
         {            
-            indexT = Mathf.Min(indexT + 1, team.Length - 1);
+            wanted = Mathf.Min(indexT + 1, team.Length - 1);
         }
         else
         {
-            indexT = Mathf.Max(indexT - 1, 0);
+            wanted = Mathf.Max(indexT - 1, 0);
         }
 
         // Match players are structs: the list entry is replaced with the new team.
-        int i = FindPlayer();
-        if (i >= 0)
-        {
-            MatchPlayerStruct player = GameManager.instance.matchPlayers[i];
-            player.teamColor = (TeamColor)Enum.Parse(typeof(TeamColor), team[indexT], true);
-            GameManager.instance.matchPlayers[i] = player;
-        }
+        MatchPlayerStruct player = GameManager.instance.matchPlayers[i];
+        player.teamColor = (TeamColor)Enum.Parse(typeof(TeamColor), team[wanted], true);
+        if (!HasRoom(player.teamColor)) return;
+        indexT = wanted;
+        GameManager.instance.matchPlayers[i] = player;
 
         AudioManager.Instance.SoundChangeTeam();
     }
@@ -108,22 +113,32 @@ public class InputLobby : MonoBehaviour
 
     /// <summary>
     /// Same threshold as team input, so small stick drift below 0.1 falls into the negative branch.
-    /// Steps through the characters, wrapping, and gives the one reached to the player's team.
+    /// Steps through the characters from the one the player's team holds, wrapping and skipping the
+    /// other team's, and gives the one reached to the player's team.
     /// </summary>
     public void OnCharactere (InputAction.CallbackContext callback)
     {
-        if (!callback.performed) return;
+        if (!callback.performed || FindPlayer() < 0) return;
         float value = callback.ReadValue<float>();
-        if (value >= 0.1)
+        GameManager gm = GameManager.instance;
+        CharacterType own = indexT == 0 ? gm.blueCharacterType : gm.redCharacterType;
+        CharacterType other = indexT == 0 ? gm.redCharacterType : gm.blueCharacterType;
+        indexC = Array.FindIndex(charactere, c => c.Equals(own.ToString(), StringComparison.OrdinalIgnoreCase));
+        CharacterType characterType;
+        do
         {
-            indexC = (indexC + 1) % charactere.Length;
+            if (value >= 0.1)
+            {
+                indexC = (indexC + 1) % charactere.Length;
+            }
+            else
+            {
+                indexC = (indexC - 1 + charactere.Length) % charactere.Length;
+            }
+            characterType = (CharacterType)Enum.Parse(typeof(CharacterType), charactere[indexC], true);
         }
-        else
-        {
-            indexC = (indexC - 1 + charactere.Length) % charactere.Length;
-        }
+        while (characterType == other);
 
-        CharacterType characterType = (CharacterType)Enum.Parse(typeof(CharacterType), charactere[indexC], true);
         if (indexT == 0)
         {
             GameManager.instance.blueCharacterType = characterType;
@@ -148,6 +163,14 @@ public class InputLobby : MonoBehaviour
 
         AudioManager.Instance.SoundStart();
         SceneLoader.ChangeScene("Stade");
+    }
+
+    /// <summary>
+    /// Whether the team holds fewer players than the format's team size, this player left out.
+    /// </summary>
+    bool HasRoom(TeamColor color)
+    {
+        return GameManager.instance.matchPlayers.FindAll(p => p.teamColor == color && p.playerIndex != _playerIndex).Count < (int)GameManager.instance.matchFormat;
     }
 
     /// <summary>

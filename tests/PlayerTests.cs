@@ -14,16 +14,23 @@ namespace Tests
         public void LobbyPlayersJoinChooseAndStartTheMatch()
         {
             Play.Start("Lobby");
-            Play.Script("wait 0.5", "tap Keyboard/space", "tap Gamepad1/buttonSouth", "wait 0.3",
-                "tap Keyboard/rightArrow", "tap Keyboard/upArrow", "tap Gamepad1/dpad/up", "tap Gamepad1/dpad/up", "click RedGolden", "click BlueSpace", "wait 0.3");
+            Play.Script("wait 0.5", "tap Keyboard/space", "wait 0.1", "tap Keyboard/rightArrow", "tap Keyboard/leftArrow",
+                "tap Gamepad1/buttonSouth", "tap Gamepad2/buttonSouth", "wait 0.3", "tap Keyboard/rightArrow",
+                "tap Keyboard/upArrow", "tap Gamepad1/dpad/up", "click RedGolden", "click BlueSpace", "wait 0.3");
             GameManager gm = GameManager.instance;
+            // A 1v1: the keyboard goes to red and back; then the first gamepad finds room on red only, the second
+            // on neither, and red, full, refuses the keyboard.
             Assert.Equal(2, Play.Count("Wwise: Join"));
-            Assert.Equal(TeamColor.Red, gm.matchPlayers[0].teamColor);
+            Assert.Equal(2, gm.matchPlayers.Count);
+            Assert.Equal(TeamColor.Blue, gm.matchPlayers[0].teamColor);
             Assert.Null(gm.matchPlayers[0].playerGamepad);
-            Assert.Equal(TeamColor.Blue, gm.matchPlayers[1].teamColor);
+            Assert.Equal(TeamColor.Red, gm.matchPlayers[1].teamColor);
             Assert.NotNull(gm.matchPlayers[1].playerGamepad);
-            Assert.Equal(CharacterType.Alien, gm.redCharacterType);
+            Assert.Equal(2, Play.Count("Wwise: ChangeTeam"));
+            // Each team steps on from the character it holds, past the other team's: blue Ghost to Robot past
+            // red's Alien, then red Alien to Ghost past blue's Robot.
             Assert.Equal(CharacterType.Robot, gm.blueCharacterType);
+            Assert.Equal(CharacterType.Ghost, gm.redCharacterType);
             Assert.Equal(SkinType.Golden, gm.redSkinType);
             Assert.Equal(SkinType.Space, gm.blueSkinType);
 
@@ -38,6 +45,8 @@ namespace Tests
             Assert.Equal(1, Play.Count("Wwise: Start"));
             Assert.Equal("Stade", Engine.ActiveScene);
             Assert.Equal(SkinType.Golden, GameManager.instance.redSkinType);
+            Assert.Single(MatchManager.instance.blueTeam.myCharacters);
+            Assert.Single(MatchManager.instance.redTeam.myCharacters);
             Play.NoErrors();
         }
 
