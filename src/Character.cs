@@ -271,6 +271,12 @@ public class Character : MonoBehaviour
         myPlayer.isLoading = false;
         isAttack = false;
         isSlow = false;
+        if (isSpeedUp)
+        {
+            // A speed bonus cut short by the round gives back the speeds its expiry gives back.
+            speed = 23;
+            speedWithChicken = 18;
+        }
         isSpeedUp = false;
         dashBuff = false;
         agent.speed = speed;

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Events;
 
 /// <summary>
 /// The chicken with a fuse. Loose, it runs from the nearest character; a character touching it
-/// catches it and carries it; thrown or slapped, it flies forward until it lands. When the fuse
+/// catches it and carries it; thrown or slapped, it flies forward until it lands or meets a wall. When the fuse
 /// runs out, or when it enters a cage, it explodes once, crediting the team in whose opponents'
 /// camp it blew up.
 /// </summary>
@@ -54,9 +55,10 @@ public class Poule : MonoBehaviour
     [Header("Lancer")]
     [SerializeField] private float flightSpeed = 30f;
     /// <summary>
-    /// A pass (force level 0) flies passDistance; each force level adds distancePerForceLevel.
+    /// A pass (force level 0) flies passDistance, as far as Character.PassChicken looks for a
+    /// teammate; a throw flies distancePerForceLevel for each force level and one more.
     /// </summary>
-    [SerializeField] private float passDistance = 10f;
+    [SerializeField] private float passDistance = 20f;
     [SerializeField] private float distancePerForceLevel = 10f;
     [SerializeField] private float flightHeight = 2f;
     [SerializeField] private float slapDistance = 6f;
@@ -130,7 +132,8 @@ public class Poule : MonoBehaviour
 
     /// <summary>
     /// Moves along a straight line at ground level with a parabolic height on top, from the
-    /// launch height down to the ground, and lands at the end.
+    /// launch height down to the ground, and lands at the end, or where it is when the next step
+    /// would go into a wall.
     /// </summary>
     private void Fly()
     {
@@ -139,6 +142,11 @@ public class Poule : MonoBehaviour
 
         Vector3 position = _flightStart + _flightVelocity * (_flightDuration * t);
         position.y = Mathf.Lerp(_flightStart.y, _groundHeight, t) + 4f * _arcHeight * t * (1f - t);
+        if (Physics.OverlapSphere(position, 0.5f).Any(c => c.GetComponent<Wall>() != null))
+        {
+            Land();
+            return;
+        }
         transform.position = position;
         agent.velocity = _flightVelocity;
 
@@ -376,7 +384,7 @@ public class Poule : MonoBehaviour
 
         _thrower = thrower;
         _isPass = forceLevel <= 0;
-        float distance = passDistance + Mathf.Max(forceLevel, 0) * distancePerForceLevel;
+        float distance = _isPass ? passDistance : (forceLevel + 1) * distancePerForceLevel;
         StartFlight(position, transform.forward, distance, flightHeight);
     }
 

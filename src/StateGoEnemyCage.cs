@@ -54,9 +54,8 @@ public class StateGoEnemyCage : State
             if(hit.transform.GetComponent<Character>() != null)
             {
                 Character possibleTarget = hit.transform.GetComponent<Character>();
-                // Nearby teammates count as pass targets; the character itself also matches this
-                // team check.
-                if(possibleTarget.myTeam == _character.myTeam)
+                // Nearby teammates other than the carrier count as pass targets.
+                if(possibleTarget.myTeam == _character.myTeam && possibleTarget != _character)
                 {
                     target = possibleTarget;
                 }

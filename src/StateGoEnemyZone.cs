@@ -43,7 +43,7 @@ public class StateGoEnemyZone : State
             }
             
             //Check if we need pass a chicken
-            if(!_isPasse || _character.chickenHolded != _character) { return;}
+            if(!_isPasse || _character.chickenHolded == null) { return;}
             
             Character target = null;
             // Sweeps 15 units around the character for teammates who could take a pass.
@@ -53,8 +53,8 @@ public class StateGoEnemyZone : State
                 if(hit.transform.GetComponent<Character>() != null)
                 {
                     Character possibleTarget = hit.transform.GetComponent<Character>();
-                    // The last teammate found in the sweep is the one chosen.
-                    if(possibleTarget.myTeam == _character.myTeam)
+                    // The last teammate other than the carrier found in the sweep is the one chosen.
+                    if(possibleTarget.myTeam == _character.myTeam && possibleTarget != _character)
                     {
                         target = possibleTarget;
                     }

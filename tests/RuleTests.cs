@@ -114,21 +114,23 @@ namespace Tests
         }
 
         [Fact]
-        public void ThrowsGoFurtherWithForceAndAPassReachesATeammate()
+        public void AWallStopsAHardThrowAndAPassReachesATeammateWithinTwentyUnits()
         {
             StillMatch();
             Poule chicken = match.currentChicken;
-            blue.transform.position = new Vector3(-10f, 0f, -10f);
-            blue.transform.rotation = Quaternion.identity;
+            blue.transform.position = match.map.chickenPos.position;
+            blue.transform.rotation = Quaternion.LookRotation(Vector3.right);
             chicken.CatchedByPlayer(blue);
-            blue.StartShootChicken(2);
+            blue.StartShootChicken(3);
             Assert.Equal(0.2f, Time.timeScale);
             Play.Script("wait 3");
             Assert.Equal(1f, Time.timeScale);
-            float far = chicken.transform.position.z - blue.transform.position.z;
-            Assert.InRange(far, 25f, 35f);
+            // WallSouth's field side stands at x = 20; the throw would fly 40.
+            Assert.InRange(chicken.transform.position.x, 15f, 20f);
+            Assert.True(chicken.isOnGround);
 
-            blueMate.transform.position = blue.transform.position + new Vector3(8f, 0f, 0f);
+            blue.transform.position = new Vector3(-10f, 0f, -10f);
+            blueMate.transform.position = blue.transform.position + new Vector3(0f, 0f, 17f);
             chicken.CatchedByPlayer(blue);
             blue.PassChicken();
             Play.Script("wait 1");
@@ -180,6 +182,47 @@ namespace Tests
             Transform timer = Play.Find("Timer").transform;
             string[] shown = timer.Cast<Transform>().Skip(timer.childCount - 5).Select(t => t.GetComponent<Image>().sprite.name).ToArray();
             Assert.Equal(new[] { "Digit0", "Digit2", "DigitSeparator", "Digit0", "Digit5" }, shown);
+        }
+
+        [Fact]
+        public void ASpeedBonusCutShortByTheRoundGivesBackTheSpeeds()
+        {
+            StillMatch();
+            blue.isSpeedUp = true;
+            Play.Script("wait 0.1");
+            Assert.Equal(35f, blue.speed);
+            Play.Script("tap Keyboard/u", "wait 4");
+            Assert.Equal(MatchState.Playing, match.matchState);
+            Assert.Equal(23f, blue.speed);
+            Assert.Equal(18f, blue.speedWithChicken);
+            Assert.Equal(23f, blue.agent.speed);
+        }
+
+        [Fact]
+        public void AnAiCarrierPassesOnlyToATeammateOtherThanItself()
+        {
+            StillMatch();
+            AIPlayer ai = (AIPlayer)blue.myPlayer;
+            StateMachineManager machine = (StateMachineManager)typeof(AIPlayer).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai);
+            match.currentChicken.CatchedByPlayer(blue);
+            machine.Update();
+            HaveChicken have = machine.haveChicken;
+            blue.transform.position = new Vector3(-15f, 0f, -20f);
+            foreach (string name in new[] { "goEnemyCage", "goEnemyZone" })
+            {
+                State move = (State)typeof(HaveChicken).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(have);
+                have.SwitchState(move);
+                move.GetType().GetField("_isPasse", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(move, true);
+                blueMate.transform.position = new Vector3(15f, 0f, -20f);
+                move.Update(have);
+                Assert.Same(move, have.currentState);
+                blueMate.transform.position = new Vector3(-5f, 0f, -20f);
+                move.Update(have);
+                Assert.Same(have.passe, have.currentState);
+            }
+            have.passe.Update(have);
+            Play.Script("wait 1");
+            Assert.Equal(blueMate, match.currentChicken.capturedByChara);
         }
 
         [Fact]
