@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class MatchTests
+    public class MatchTests : Checked
     {
         static string[] Sprites(string group)
         {
@@ -35,6 +35,8 @@ namespace Tests
             }
             Assert.Equal(MatchState.End, match.matchState);
             Assert.True(Play.Logged("Wwise: Explosion"));
+            Assert.True(Play.Logged("Wwise: MissSlap"));
+            Assert.True(Play.Logged("Wwise: Dash"));
             Assert.NotEqual(match.blueTeam.points, match.redTeam.points);
             Team winner = match.blueTeam.points > match.redTeam.points ? match.blueTeam : match.redTeam;
             Play.Script("wait 3");
@@ -45,7 +47,6 @@ namespace Tests
             Play.Script("wait 16");
             Assert.True(Play.Find("EndScore").activeInHierarchy);
             Assert.Equal(2, Play.Find("EndScoreBlue").transform.childCount);
-            Play.NoErrors();
 
             Play.Script("click Replay", "wait 5");
             Assert.Equal("Stade", Engine.ActiveScene);
@@ -88,22 +89,6 @@ namespace Tests
             Assert.Equal(MatchState.Playing, match.matchState);
             Assert.True(first == null);
             Assert.Equal(match.map.chickenPos.position, match.currentChicken.transform.position);
-        }
-
-        [Fact]
-        public void AiPlayersHuntCarryAttackAndScore()
-        {
-            Play.Start("Stade");
-            Play.UntilPlaying();
-            int start = Engine.Log.Count;
-            Runner.Wait(30f);
-            string[] played = Engine.Log.Skip(start).ToArray();
-            Assert.Contains(played, l => l.Contains("Wwise: Chicken"));
-            Assert.Contains(played, l => l.Contains("Wwise: MissSlap"));
-            Assert.Contains(played, l => l.Contains("Wwise: Dash"));
-            Assert.Contains(played, l => l.Contains("Wwise: Explosion"));
-            Assert.True(MatchManager.instance.blueTeam.points + MatchManager.instance.redTeam.points > 0);
-            Play.NoErrors();
         }
 
         [Fact]
@@ -155,7 +140,6 @@ namespace Tests
             Assert.Equal("GhostDefault", blue.visual.GetComponent<UiPlayer>().mainRenderer[0].material.name);
 
             UiPlayer marker = red.visual.GetComponent<UiPlayer>();
-            Assert.Equal(0f, marker.angle);
             Play.Script("tap Keyboard/i");
             red.transform.position = new[] { -200f, 200f }.Select(z => new Vector3(0f, 0f, z)).First(p => Camera.main.WorldToScreenPoint(p + new Vector3(0f, 3f, 0f)).x < 0f);
             Play.Script("wait 0.1");

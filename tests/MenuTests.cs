@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class MenuTests
+    public class MenuTests : Checked
     {
         [Fact]
         public void MainMenuOpensPanelsGoesBackAndQuits()
@@ -34,7 +34,6 @@ namespace Tests
             Play.Script("click Quit", "wait 1");
             Assert.True(Engine.Quit);
             Assert.True(Play.Logged("Application.Quit"));
-            Play.NoErrors();
         }
 
         [Fact]
@@ -51,17 +50,21 @@ namespace Tests
             Play.Script("wait 2");
             Assert.Equal("Lobby", Engine.ActiveScene);
             Assert.Equal(MatchFormat.ThreeVThree, GameManager.instance.matchFormat);
-            Play.NoErrors();
         }
 
         [Fact]
         public void EscapeFromTheLobbyPanelRunsTheCameraBack()
         {
             Play.Start("Menu");
-            Play.Script("wait 1", "click PlayLocal", "wait 0.5", "tap Keyboard/escape", "wait 0.5");
+            Transform cart = Play.Find("DollyCart").transform;
+            Play.Script("wait 1", "click PlayLocal", "wait 0.5");
+            Assert.Equal(new Vector3(0f, 2f, 4f), cart.localPosition);
+            Play.Script("tap Keyboard/escape", "wait 0.5");
             Assert.False(Play.Find("LobbyPanel").activeInHierarchy);
             Assert.True(Play.Find("MainMenu").activeInHierarchy);
             Assert.Equal("Menu", Engine.ActiveScene);
+            Assert.Equal(new Vector3(0f, 2f, -10f), cart.localPosition);
+            Assert.Equal(new Vector3(0f, 2f, -10f), Play.Find("vCamMenu").transform.localPosition);
         }
 
         [Fact]
@@ -119,7 +122,6 @@ namespace Tests
             profile.TryGet(out MotionBlur blur);
             Assert.False(bloom.active);
             Assert.Equal(UnityEngine.Rendering.Universal.MotionBlurQuality.Medium, blur.quality.value);
-            Play.NoErrors();
         }
 
         [Fact]

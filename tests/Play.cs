@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -86,6 +87,15 @@ namespace Tests
         public static void NoErrors()
         {
             Assert.DoesNotContain(Engine.Log, l => l.Contains("Exception:") || l.Contains("Error:") || l.Contains(" command: "));
+        }
+    }
+
+    /// <summary>Every test ends by checking that no game script threw and no script line was refused on the way.</summary>
+    public abstract class Checked : IDisposable
+    {
+        public void Dispose()
+        {
+            Play.NoErrors();
         }
     }
 }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class PlayerTests
+    public class PlayerTests : Checked
     {
         [Fact]
         public void LobbyPlayersJoinChooseAndStartTheMatch()
@@ -47,7 +47,6 @@ namespace Tests
             Assert.Equal(SkinType.Golden, GameManager.instance.redSkinType);
             Assert.Single(MatchManager.instance.blueTeam.myCharacters);
             Assert.Single(MatchManager.instance.redTeam.myCharacters);
-            Play.NoErrors();
         }
 
         [Fact]
@@ -86,6 +85,7 @@ namespace Tests
             Vector3 start = me.transform.position;
             Play.Script("press Keyboard/d", "wait 1", "release Keyboard/d", "wait 0.1");
             Assert.True(me.transform.position.z - start.z > 15f);
+            Play.Script("press Keyboard/a", "wait 0.1", "release Keyboard/a");
 
             match.currentChicken.transform.position = me.transform.position + me.transform.forward;
             Play.Script("wait 0.2");
@@ -103,7 +103,6 @@ namespace Tests
             Play.Script("tap Keyboard/q", "wait 0.1");
             Assert.NotEqual(me, human.myCharacter);
             Assert.Equal(human, human.myCharacter.myPlayer);
-            Play.NoErrors();
         }
 
         [Fact]

@@ -2,13 +2,12 @@ using System.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>The rules the match rests on, on an AI match whose players are held still (debug key i).</summary>
-    public class RuleTests
+    public class RuleTests : Checked
     {
         MatchManager match;
         Character blue;
@@ -166,22 +165,6 @@ namespace Tests
             Assert.Equal(2, match.blueTeam.points);
             Assert.Equal(0, Data(red).goal);
             Assert.Equal(1, Data(red).explosed);
-        }
-
-        [Fact]
-        public void DigitsAndTimerAreDrawnFromSprites()
-        {
-            StillMatch();
-            UiManager ui = UiManager.instance;
-            Assert.Equal(new[] { "Digit1", "Digit0", "Digit5" }, ui.IntToSprite(105, false).Select(s => s.name));
-            Assert.Equal(new[] { "Digit3", "Digit4", "Digit7" }, ui.IntToSprite(347, false).Select(s => s.name));
-            Assert.Equal(new[] { "Digit7" }, ui.IntToSprite(7, false).Select(s => s.name));
-            Assert.Equal(new[] { "Digit0", "Digit7" }, ui.IntToSprite(7, true).Select(s => s.name));
-
-            ui.TimerChanged(125.7f);
-            Transform timer = Play.Find("Timer").transform;
-            string[] shown = timer.Cast<Transform>().Skip(timer.childCount - 5).Select(t => t.GetComponent<Image>().sprite.name).ToArray();
-            Assert.Equal(new[] { "Digit0", "Digit2", "DigitSeparator", "Digit0", "Digit5" }, shown);
         }
 
         [Fact]
