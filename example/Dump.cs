@@ -36,6 +36,7 @@ namespace Example
                 string owner = row.Key == null ? "" : row.Key.name;
                 Engine.Write("  images " + owner + ": " + string.Join(" ", row.Select(i => i.sprite.name)));
             }
+            WriteScenery(shown);
             CinemachineVirtualCamera live = CinemachineBrain.FindLiveCamera();
             if (live != null)
             {
@@ -57,6 +58,46 @@ namespace Example
                 Engine.Write("  match: " + match.matchState + ", time " + Number(match.currentTime) + (match.isOvertime ? " overtime" : "")
                     + ", blue " + match.blueTeam.points + ", red " + match.redTeam.points + ", timeScale " + Number(Time.timeScale));
             }
+        }
+
+        /// <summary>
+        /// Objects seen in the world that no other line describes: shown with an enabled renderer, not a character
+        /// or the chicken nor a part of one. Repeated names under one parent read as one line with a count.
+        /// </summary>
+        static void WriteScenery(List<GameObject> shown)
+        {
+            // The parts of an animated model (its body, its effects) read as the model, the object with the Animator.
+            foreach (IGrouping<(Transform, string), GameObject> same in shown
+                .Where(o => o.GetComponents<Renderer>().Any(r => r.enabled) && o.GetComponentInParent<Character>() == null && o.GetComponentInParent<Poule>() == null)
+                .Select(o => o.GetComponentInParent<Animator>()?.gameObject ?? o).Distinct()
+                .GroupBy(o => (o.transform.parent, o.name)))
+            {
+                GameObject go = same.First();
+                int count = same.Count();
+                string under = go.transform.parent == null ? "" : " under " + go.transform.parent.name;
+                if (count == 1)
+                {
+                    Engine.Write("  object " + go.name + under + " at " + go.transform.position + Clip(go));
+                }
+                else
+                {
+                    // A few read with their positions, many (posts, wall pieces) with their count only.
+                    Engine.Write("  objects " + go.name + " x" + count + under + (count <= 4 ? " at " + string.Join(", ", same.Select(o => o.transform.position)) : ""));
+                }
+            }
+        }
+
+        /// <summary>The clips the object's Animator plays now, when it plays any.</summary>
+        static string Clip(GameObject go)
+        {
+            Animator animator = go.GetComponent<Animator>();
+            if (animator == null || !animator.isActiveAndEnabled || animator.runtimeAnimatorController == null)
+            {
+                return "";
+            }
+            List<string> playing = animator.runtimeAnimatorController.animationClips
+                .Where(c => animator.GetCurrentAnimatorStateInfo(c.layer).IsName(c.name)).Select(c => c.name).ToList();
+            return playing.Count == 0 ? "" : ", clip " + string.Join("/", playing);
         }
 
         static string Describe(Component c)
