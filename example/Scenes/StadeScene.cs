@@ -189,7 +189,7 @@ namespace Example
 
             static GameObject TractorPrefab()
             {
-                GameObject tractor = Obj("Tractor", null, typeof(TractorBonus), typeof(BoxCollider), typeof(Rigidbody), typeof(Animator));
+                GameObject tractor = Obj("Tractor", null, typeof(MeshRenderer), typeof(TractorBonus), typeof(BoxCollider), typeof(Rigidbody), typeof(Animator));
                 tractor.GetComponent<BoxCollider>().size = new Vector3(4f, 3f, 6f);
                 tractor.GetComponent<BoxCollider>().center = new Vector3(0f, 1.5f, 0f);
                 tractor.GetComponent<Rigidbody>().isKinematic = true;
