@@ -76,7 +76,7 @@ namespace Example
                 Transform stands = Obj("Stands", null).transform;
                 for (int i = 0; i < 4; i++)
                 {
-                    GameObject s = Obj("Spectator" + i, stands, new Vector3(-26f, 3f, -18f + 12f * i), typeof(Animator), typeof(ChickenSpectate));
+                    GameObject s = Obj("Spectator" + i, stands, new Vector3(-26f, 3f, -18f + 12f * i), typeof(Animator), typeof(MeshRenderer), typeof(ChickenSpectate));
                     s.GetComponent<Animator>().runtimeAnimatorController = spectate;
                 }
 
