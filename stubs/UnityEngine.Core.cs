@@ -232,7 +232,6 @@ namespace UnityEngine
         public bool active
         {
             get { return activeInHierarchy; }
-            set { SetActive(value); }
         }
 
         public void SetActive(bool value)
@@ -345,11 +344,6 @@ namespace UnityEngine
             return components.OfType<T>().ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -423,21 +417,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy)
@@ -486,12 +465,6 @@ namespace UnityEngine
             set { _gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         public bool CompareTag(string t)
         {
             return _gameObject.CompareTag(t);
@@ -536,21 +509,6 @@ namespace UnityEngine
         {
             return _gameObject.GetComponentInParent<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            _gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -571,12 +529,6 @@ namespace UnityEngine
         {
             get { return _localRotation; }
             set { _localRotation = value.normalized; }
-        }
-
-        public Vector3 localScale
-        {
-            get { return _localScale; }
-            set { _localScale = value; }
         }
 
         public Vector3 lossyScale
@@ -600,11 +552,6 @@ namespace UnityEngine
         {
             get { return rotation * Vector3.forward; }
             set { rotation = Quaternion.LookRotation(value); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public Vector3 up

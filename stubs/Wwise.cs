@@ -5,10 +5,9 @@ using UnityEngine;
 
 namespace AK.Wwise
 {
-    /// <summary>A Wwise event by name (the scripts only import the namespace).</summary>
+    /// <summary>The scripts only import the namespace; nothing in it is called.</summary>
     public class Event
     {
-        public string Name;
     }
 }
 
