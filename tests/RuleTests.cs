@@ -31,6 +31,11 @@ namespace Tests
             return DataManager.instance.gamePlayerDatas[c.myPlayer.playerName];
         }
 
+        static StateMachineManager Machine(Character c)
+        {
+            return (StateMachineManager)typeof(AIPlayer).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c.myPlayer);
+        }
+
         [Fact]
         public void ThirdSlapStunsWhileShieldDashAndChargeChangeTheRule()
         {
@@ -185,8 +190,7 @@ namespace Tests
         public void AnAiCarrierPassesOnlyToATeammateOtherThanItself()
         {
             StillMatch();
-            AIPlayer ai = (AIPlayer)blue.myPlayer;
-            StateMachineManager machine = (StateMachineManager)typeof(AIPlayer).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai);
+            StateMachineManager machine = Machine(blue);
             match.currentChicken.CatchedByPlayer(blue);
             machine.Update();
             HaveChicken have = machine.haveChicken;
@@ -212,8 +216,7 @@ namespace Tests
         public void AiSuperStatesFollowWhoHoldsTheChicken()
         {
             StillMatch();
-            AIPlayer ai = (AIPlayer)blue.myPlayer;
-            StateMachineManager machine = (StateMachineManager)typeof(AIPlayer).GetField("stateMachine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai);
+            StateMachineManager machine = Machine(blue);
             Poule chicken = match.currentChicken;
 
             chicken.CatchedByPlayer(blue);
