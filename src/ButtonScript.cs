@@ -6,9 +6,9 @@ public class ButtonScript : MonoBehaviour
     private EventSystem eventSystem;
     void Start()
     {
-        // Looked up by name once at start, so the scene's event system object must be named
-        // exactly EventSystem.
-        eventSystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
+        // Looked up by name once at start; with no object named exactly EventSystem it stays null
+        // and MouseEnterButton says so.
+        eventSystem = GameObject.Find("EventSystem")?.GetComponent<EventSystem>();
     }
     public void MouseEnterButton(GameObject go)
     {

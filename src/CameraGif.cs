@@ -11,13 +11,19 @@ public class CameraGif : MonoBehaviour
     private CinemachineTrackedDolly _dolly;
     private bool _isCameraMoving;
     private float _revolutionTime; 
+    private InputAction _action;
 
     private void Awake()
     {
-        InputAction action = new InputAction(type: InputActionType.Value, binding: "<Keyboard>/space");
-        action.performed += TriggerCamera;
+        _action = new InputAction(type: InputActionType.Value, binding: "<Keyboard>/space");
+        _action.performed += TriggerCamera;
         
-        action.Enable();
+        _action.Enable();
+    }
+
+    private void OnDestroy()
+    {
+        _action.Disable();
     }
 
 

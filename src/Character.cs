@@ -128,8 +128,8 @@ public class Character : MonoBehaviour
         #endregion
 
         #region Expulsion Handling
-        // While expelled, the character is kept stunned every frame until ExplusionTimer runs out.
-        // The timer is never reset here, so a second expulsion in the same life ends at once.
+        // While expelled, the character is kept stunned every frame until ExplusionTimer runs out,
+        // which then starts again for the next expulsion.
         if (isOut && MatchManager.instance.matchState == MatchState.Playing && ExplusionTimer >= 0)
         {
             isHit = true;
@@ -138,6 +138,7 @@ public class Character : MonoBehaviour
             if(ExplusionTimer <= 0)
             {
                 isOut = false;
+                ExplusionTimer = 3;
             }
             
         }
@@ -669,6 +670,13 @@ public class Character : MonoBehaviour
         Instantiate(SlapVFX, transform.position, transform.rotation);
         isAttack = false;
         launchVFX.SetActive(false);
+        if (isLaunching)
+        {
+            // Cut short, the throw animation never calls ShootChicken, so its slow motion ends here.
+            Time.timeScale = 1;
+            AudioManager.Instance.SoundSlowOut();
+            isLaunching = false;
+        }
         if (myPlayer.isLoading)
         {
             Stun(direction, attackerName, false);
@@ -711,6 +719,13 @@ public class Character : MonoBehaviour
         }
 
         launchVFX.SetActive(false);
+        if (isLaunching)
+        {
+            // Cut short, the throw animation never calls ShootChicken, so its slow motion ends here.
+            Time.timeScale = 1;
+            AudioManager.Instance.SoundSlowOut();
+            isLaunching = false;
+        }
         isAttack = false;
         anim.SetTrigger("StunT");
         anim.SetBool("Charge", false);

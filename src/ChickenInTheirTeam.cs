@@ -32,8 +32,8 @@ public class ChickenInTheirTeam : SuperState
             return;
         }
 
-        // A teammate holding it hands control to the ally super state.
-        if(_chicken.capturedByChara.myTeam == _player.myTeam)   //chicken not in their team
+        // A teammate holding it, and not us, hands control to the ally super state.
+        if(_chicken.capturedByChara.myTeam == _player.myTeam && _chicken.capturedByChara != _character)   //chicken not in their team
         {
             manager.SwitchSuperState(manager.allieHaveChicken);
             return;
@@ -41,7 +41,7 @@ public class ChickenInTheirTeam : SuperState
 
         if(_chicken.capturedByChara == _character)  //allie have chicken = character have chicken
         {
-            manager.SwitchSuperState(manager.chickenInTheirTeam);
+            manager.SwitchSuperState(manager.haveChicken);
             return;
         }
 

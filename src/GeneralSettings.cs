@@ -97,7 +97,8 @@ public class GeneralSettings : MonoBehaviour
         }
         else
         {
-            motionBlurQuality.value = (int)MotionBlur.quality.value;
+            // The dropdown lists High first, the quality enum Low first.
+            motionBlurQuality.value = 2 - (int)MotionBlur.quality.value;
         }
     }
 
@@ -159,8 +160,8 @@ public class GeneralSettings : MonoBehaviour
 
     public void SwitchMotionBlurQuality(int val)
     {
-        // Dropdown order runs from High to Low; Start casts the enum back to an index, so both
-        // orders must stay matched.
+        // Dropdown order runs from High to Low, against the enum's; Start turns the enum back into
+        // an index the same way.
         switch (val)
         {
             case 0:

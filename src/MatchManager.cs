@@ -136,8 +136,8 @@ public class MatchManager : MonoBehaviour
             case MatchState.End:
                 break;
         }
-        if (Keyboard.current.uKey.wasPressedThisFrame && isDebugsInputEnable) { currentChicken.Boom();}
-        if (Keyboard.current.iKey.wasPressedThisFrame && isDebugsInputEnable) { currentChicken.isAIPause = !currentChicken.isAIPause;
+        if (isDebugsInputEnable && Keyboard.current.uKey.wasPressedThisFrame) { currentChicken.Boom();}
+        if (isDebugsInputEnable && Keyboard.current.iKey.wasPressedThisFrame) { currentChicken.isAIPause = !currentChicken.isAIPause;
             blueTeam.TriggerIAMovement();
             redTeam.TriggerIAMovement();
         }

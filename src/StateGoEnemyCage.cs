@@ -45,7 +45,7 @@ public class StateGoEnemyCage : State
 
 
         //Check if we need pass a chicken
-        if(!_isPasse) { return;}
+        if(!_isPasse || _character.chickenHolded == null) { return;}
 
         Character target = null;
         RaycastHit[] hitAll = Physics.SphereCastAll(_character.transform.position, 15f, _character.transform.position, .1f);

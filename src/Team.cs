@@ -327,7 +327,7 @@ public class Team : MonoBehaviour
                 }
                 else
                 {
-                    myCharacters[i].agent.ResetPath();
+                    myPlayers[i].myCharacter.agent.ResetPath();
                 }
             }
         }

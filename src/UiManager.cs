@@ -655,7 +655,7 @@ public class UiManager : MonoBehaviour
             // active the no 
             if (confirm.activeInHierarchy && currentButton == "QuitE")
             {
-                if (MatchManager.instance.matchState == MatchState.Pause)
+                if (MatchManager.instance.matchState == MatchState.End)
                 {
                     confirm.SetActive(false);
                     endGame.SetActive(true);

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class WallDetection : MonoBehaviour
 {
+    private int _walls;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -21,8 +23,8 @@ public class WallDetection : MonoBehaviour
     {
         if (other.GetComponent<Wall>())
         {
-            // Touching a wall clears isdrop and leaving one sets it again, so overlapping walls
-            // give a wrong value on the first exit.
+            // Touching a wall clears isdrop; it is set again once the last wall touched is left.
+            _walls++;
             gameObject.transform.parent.gameObject.GetComponent<Character>().isdrop = false;
         }
     }
@@ -30,7 +32,7 @@ public class WallDetection : MonoBehaviour
     {
         if (other.GetComponent<Wall>())
         {
-            gameObject.transform.parent.gameObject.GetComponent<Character>().isdrop = true;
+            gameObject.transform.parent.gameObject.GetComponent<Character>().isdrop = --_walls == 0;
         }
     }
 }

@@ -66,11 +66,11 @@ namespace UnityEngine.Rendering.Universal
         public VolumeParameter<MotionBlurQuality> quality = new VolumeParameter<MotionBlurQuality> { value = MotionBlurQuality.Low };
     }
 
-    /// <summary>In the order the game's settings use it: the motion blur dropdown's index 0 is High, 2 is Low.</summary>
+    /// <summary>Low first: the game's motion blur dropdown, whose index 0 is High, runs against it.</summary>
     public enum MotionBlurQuality
     {
-        High,
+        Low,
         Medium,
-        Low
+        High
     }
 }

@@ -102,8 +102,13 @@ namespace Tests
         public void GraphicsSettingsAreSavedAndAppliedAtTheNextStart()
         {
             Play.Start("Menu");
-            Play.Script("wait 1", "click Options", "click GeneralTab", "wait 0.2",
-                "click BloomToggle", "click ResolutionDropdown", "click Item 2: 1280x720",
+            Play.Script("wait 1", "click Options", "click GeneralTab", "wait 0.2");
+            UnityEngine.Rendering.VolumeProfile profile = Play.One<UnityEngine.Rendering.Volume>().profile;
+            profile.TryGet(out MotionBlur blur);
+            // A first launch shows the profile's own quality, Low, last in the list.
+            Assert.Equal(2, Play.Find("MotionBlurQualityDropdown").GetComponent<TMPro.TMP_Dropdown>().value);
+            Assert.Equal(UnityEngine.Rendering.Universal.MotionBlurQuality.Low, blur.quality.value);
+            Play.Script("click BloomToggle", "click ResolutionDropdown", "click Item 2: 1280x720",
                 "click MotionBlurQualityDropdown", "click Item 1: Medium", "click VsyncToggle", "wait 0.2");
             Assert.Equal(1280, Screen.width);
             Assert.Equal(0, QualitySettings.vSyncCount);
@@ -117,9 +122,9 @@ namespace Tests
             Assert.Equal(1280, Screen.width);
             Assert.Equal(720, Screen.height);
             Assert.Equal(0, QualitySettings.vSyncCount);
-            UnityEngine.Rendering.VolumeProfile profile = Play.One<UnityEngine.Rendering.Volume>().profile;
+            profile = Play.One<UnityEngine.Rendering.Volume>().profile;
             profile.TryGet(out Bloom bloom);
-            profile.TryGet(out MotionBlur blur);
+            profile.TryGet(out blur);
             Assert.False(bloom.active);
             Assert.Equal(UnityEngine.Rendering.Universal.MotionBlurQuality.Medium, blur.quality.value);
         }

@@ -118,7 +118,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AWallStopsAHardThrowAndAPassReachesATeammateWithinTwentyUnits()
+        public void AWallStopsAHardThrowOrADropAndAPassReachesATeammateWithinTwentyUnits()
         {
             StillMatch();
             Poule chicken = match.currentChicken;
@@ -139,6 +139,33 @@ namespace Tests
             blue.PassChicken();
             Play.Script("wait 1");
             Assert.Equal(blueMate, chicken.capturedByChara);
+
+            // Facing the corner of WallSouth (x > 20) and WallRed (z > 33), then only WallRed.
+            blue.transform.SetPositionAndRotation(new Vector3(19f, 0f, 32f), Quaternion.LookRotation(new Vector3(1f, 0f, 1f)));
+            Play.Script("wait 0.1");
+            Assert.False(blue.isdrop);
+            blue.transform.position = new Vector3(17f, 0f, 32f);
+            Play.Script("wait 0.1");
+            Assert.False(blue.isdrop);
+            blue.transform.position = new Vector3(10f, 0f, 20f);
+            Play.Script("wait 0.1");
+            Assert.True(blue.isdrop);
+        }
+
+        [Fact]
+        public void ASlapOrAStunCutsAThrowShortAndEndsItsSlowMotion()
+        {
+            StillMatch();
+            match.currentChicken.CatchedByPlayer(blue);
+            blue.StartShootChicken(2);
+            blue.Hit(Vector3.forward, red.myPlayer.playerName);
+            Assert.Equal(1f, Time.timeScale);
+            blue.StartShootChicken(2);
+            Assert.Equal(0.2f, Time.timeScale);
+            blue.Stun(Vector3.forward, red.myPlayer.playerName, false);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(blue.isLaunching);
+            Assert.Equal(2, Play.Count("Wwise: Slow_Out"));
         }
 
         [Fact]
@@ -228,6 +255,9 @@ namespace Tests
             chicken.CatchedByPlayer(red);
             machine.Update();
             Assert.Same(machine.chickenInTheirTeam, machine.currentSuperState);
+            blue.TryStealChicken(red);
+            machine.Update();
+            Assert.Same(machine.haveChicken, machine.currentSuperState);
             chicken.FreeByPlayer(Vector3.zero, true);
             machine.Update();
             Assert.Same(machine.chickenOnGround, machine.currentSuperState);
